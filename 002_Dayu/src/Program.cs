@@ -1,0 +1,126 @@
+namespace  Dayu{
+  using System;
+
+  /// <summary>
+  /// Parses switches, edits the table once, then converts a document unless -r- was given.
+  /// </summary>
+  class Program{
+//=====
+    static void Main(string[] args){
+int     error_check = 0;
+bool    carriage_return = true;
+bool    more = true;
+bool    setFile = false;
+bool    then = false;
+bool    whichTable = false;
+Editing        t = new Editing();
+Guide          g = new Guide();
+string          destination = "Dayu.txt";
+string          document = "";
+// Default pair used when no -k/-m or -a/-e switch is given.
+string          record_symbol = "⑳";
+string          restrainedCode;
+string          setFileName = "";
+string          source = "";
+string          transfer_symbol = "廿";
+
+// With no arguments, the tool works as a pipe filter and exits before any table editing.
+if(args.Length == 0){
+  Standard_input  si = new Standard_input();
+  error_check = si.standard_input_output(whichTable);
+  Environment.Exit(error_check);
+}//===================================================
+
+// Name passed to the editors as the file into which the edited table is written.
+restrainedCode = "MS932~Shift_JIS.bin";
+
+foreach(string tag in args){
+  switch(tag){
+  case "-CRLF":
+    carriage_return = true;
+    break;
+  case "-LF":
+    carriage_return = false;
+    break;
+  case "-f":
+    setFile = true;
+    break;
+  case "-r-":
+    then = true;
+    break;
+  case "-VC":
+    error_check = g.versionGuide(1.01,true);
+    Environment.Exit(error_check);
+    break;
+  case "-V":
+    error_check = g.versionGuide(1.01,false);
+    Environment.Exit(error_check);
+    break;
+  case "-w":
+    whichTable = true;
+    break;
+  default:
+    // Any other argument must be at least two characters long, or Substring throws.
+    source = tag.Substring(0,2);
+    switch(source){
+    case "-a":
+    case "-e":
+      // Only the first character after the switch is kept, so "-aNX" uses N.
+      transfer_symbol = tag.Substring(2,1);
+      setFile = false;
+      break;
+    case "-k":
+    case "-m":
+      record_symbol = tag.Substring(2,1);
+      setFile = false;
+      break;
+    default:
+      // The argument right after -f is taken as the rules file; later bare arguments are the
+      // document and then the destination.
+      if(setFile){
+        setFileName = tag;
+        setFile = false;
+      }else{ if(more){
+        document =  tag;
+        more = false;
+      }else{
+        // Every bare argument after the document overwrites the destination, so the last one wins.
+        destination = tag;
+      }// end if
+      }// end if
+      break;
+    }// end switch
+    break;
+  }// end switch
+}// end foreach
+
+// Without -f a single pair is edited; with -f the rules file supplies many pairs.
+if(setFileName.Length == 0){
+// the default file for rules on single edit
+t.editRecord(record_symbol.Substring(0,1),
+  transfer_symbol.Substring(0,1),restrainedCode,whichTable);
+
+// use a file name what programmer records a pair of characters
+if(document.Length == 0)document = "sortkCxx.txt";
+}else{
+t.editManyRecords(setFileName,restrainedCode,whichTable);
+
+// use a text file contained by command line
+if(document.Length == 0)document = setFileName;
+}// end if
+
+// -r- stops after editing the table, without reading a document.
+if(then){
+  Environment.Exit(error_check);
+}else{
+  // The table location is not printed a second time during conversion.
+  whichTable = false;
+}// end if
+
+Regulate _regulate = new Regulate(document,carriage_return,whichTable);
+error_check = _regulate.reading(destination) ? 0 : 1;
+Environment.Exit(error_check);
+}// end method Main
+//=====================================================
+  }// end class program
+}// end namespace Dayu

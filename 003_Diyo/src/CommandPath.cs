@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+
+namespace Diyo {
+    /// <summary>
+    /// Looks for a file name in each directory listed in the Path environment variable.
+    /// </summary>
+    class CommandPath {
+        /* ------------------------------------------------------------ *
+         * CommandPath                                                  *
+         * ------------------------------------------------------------ */ 
+        private const int FIELD_COUNT  =  3000;
+        
+        private int      fieldCount;
+        private string   line;
+        IOException      i_o_exception;
+
+        /* ------------------------------------------------------------ *
+         * method openClose                                             *
+         * ------------------------------------------------------------ */ 
+        private bool openClose(string fileName) {
+            bool   result    =  true;
+            try {  
+                    Stream   input;
+                    input   =  File.OpenRead(fileName);
+                    input.Close();
+            } catch(IOException e) {
+                result        =  false;
+                i_o_exception =  e;
+            }
+            return result;
+        }
+        
+        
+
+        /* ------------------------------------------------------------ *
+         * constructor                                                  *
+         * ------------------------------------------------------------ */ 
+        public CommandPath() {
+            fieldCount =  FIELD_COUNT;
+            line       =  Environment.GetEnvironmentVariable("Path");
+        }
+
+        /* ------------------------------------------------------------ *
+         * method errorToString                                         *
+         * ------------------------------------------------------------ */ 
+        public string errorToString() {
+            return i_o_exception.ToString();
+        }
+        /* ------------------------------------------------------------ *
+         * method pathName                                              *
+         * ------------------------------------------------------------ */ 
+        public string pathName (string p) {
+            string    path           = p,
+                      candidate;
+
+            // Splits Path on semicolons; quoted directories keep their semicolons.
+            Dividing  gorinooshigoro = new Dividing(line,
+                                                   ';');
+
+            // Appends a backslash and p to every directory field.
+            fieldCount               = gorinooshigoro.fieldsList(path,'\\');
+            for (int i=0; i<fieldCount; i++) {
+                candidate = gorinooshigoro.field(i);
+                if (openClose(candidate)) {
+                    return candidate;
+                }
+            }
+            return "";
+        }
+
+        /* ------------------------------------------------------------ *
+         *   end of CommandPath                                         *
+         * ------------------------------------------------------------ */ 
+    }   
+    
+}

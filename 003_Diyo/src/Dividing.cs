@@ -1,0 +1,294 @@
+using System.Text;
+using System.Linq;
+
+
+namespace Diyo {
+    /// <summary>
+    /// Splits a line on a separator, honouring double quotes, and keeps only the fields whose
+    /// selected flag is set.
+    /// </summary>
+    class Dividing {
+        private const char 
+            QUOTE       = '"',
+            SET         = '1';
+        private const int
+            FIELD_COUNT = 3000,
+            ERROR_CODE  = 1;
+        
+        private bool                    removeSeparators;
+        private bool[]                  selected;
+        private byte[]                  buffer,
+                                        om, 
+                                        os;
+        private char                    separator;
+        private int                     fieldCount;
+        private string                  line;
+        private string[]                fields_list;
+
+        /*--------------------------------------------------------------*
+         * private methods                                              *
+         *--------------------------------------------------------------*/
+
+        private string supplyingBits(int fieldCount) 
+        {
+            StringBuilder accumulate   =  new  StringBuilder();
+            
+            for (int i=0;i<fieldCount;i++) {
+                accumulate.Append(SET);
+            }
+            
+            return accumulate.ToString();
+        }
+
+        /*--------------------------------------------------------------*
+         * constructors                                                 *
+         *--------------------------------------------------------------*/
+        
+        public Dividing(string l, 
+                        char   s) 
+        {
+            fieldCount                 =   FIELD_COUNT;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   false;
+            // selected is one-based because field numbers start at 1, hence the extra element.
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            char   symbol;
+            // Every field is selected; bits is a run of SET characters as long as fieldCount.
+            string bits                =   supplyingBits(fieldCount);
+                
+            for (int i=0;i<fieldCount;i++) {
+                symbol                 =   bits[i];
+                selected[i+1]          =   ((symbol==SET) ? true : false);
+            }
+        }
+        
+        
+        public Dividing(string l, 
+                        char   s,
+                        bool   r) 
+        {
+            fieldCount                 =   FIELD_COUNT;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   r;
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            char   symbol;
+            string bits                =   supplyingBits(fieldCount);
+                
+            for (int i=0;i<fieldCount;i++) {
+                symbol                 =   bits[i];
+                selected[i+1]          =   ((symbol==SET) ? true : false);
+            }
+        }
+        
+        /// <summary>
+        /// f caps how many fields are kept; the separator after field f ends the split.
+        /// </summary>
+        public Dividing(string l,
+                        int    f,
+                        char   s)
+        {
+            fieldCount                 =   f;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   false;
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            char   symbol;
+            string bits                =   supplyingBits(fieldCount);
+                
+            for (int i=0;i<fieldCount;i++) {
+                symbol                 =   bits[i];
+                selected[i+1]          =   ((symbol==SET) ? true : false);
+            }
+        }
+
+        public Dividing(string l,
+                        int    f,
+                        char   s,
+                        bool   r)
+        {
+            fieldCount                 =   f;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   r;
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            char   symbol;
+            string bits                =   supplyingBits(fieldCount);
+                
+            for (int i=0;i<fieldCount;i++) {
+                symbol                 =   bits[i];
+                selected[i+1]          =   ((symbol==SET) ? true : false);
+            }
+        }
+        /// <summary>
+        /// bits chooses the fields: position i set to '1' keeps field i+1; bits must be at least f
+        /// characters long.
+        /// </summary>
+        public Dividing(string l,
+                        string bits,
+                        int    f,
+                        char   s)
+        {
+            fieldCount                 =   f;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   false;
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            {
+                char   symbol;
+                for (int i=0;i<fieldCount;i++) {
+                    symbol                 =   bits[i];
+                    selected[i+1]          =   ((symbol==SET) ? true : false);
+                }
+            }
+        }
+        public Dividing(string l,
+                        string bits,
+                        int    f,
+                        char   s,
+                        bool   r)
+        {
+            fieldCount                 =   f;
+            fields_list                =   new string[fieldCount];
+            line                       =   l;
+            removeSeparators           =   r;
+            selected                   =   new bool[fieldCount+1];
+            separator                  =   s;
+            {
+            char   symbol;
+            for (int i=0;i<fieldCount;i++) {
+                symbol                 =   bits[i];
+                selected[i+1]          =   ((symbol==SET) ? true : false);
+            }
+            }
+        }
+        /// <summary>
+        /// Splits the line as code-page 932 bytes and returns the number of fields kept; separators
+        /// inside quotes stay in the field unless removeSeparators is set.
+        /// </summary>
+        public int smashed_to_pieces() {
+            bool             opquote    = false; /* Open quote ? */
+            Encoding         sjis       = Encoding.GetEncoding(932);
+            int              xi         = 1,     /* cross index  */
+                             trunkBreadthCount      = 0,     /* flesh-count  */
+                             flIndex    = 0,     /* field index  */
+                             length;
+            
+            length                      = sjis.GetByteCount(line);
+            buffer                      = sjis.GetBytes(line);
+            os                          = new byte[length];
+            {
+                char   word;
+                for (int j=0 ; j<length; j++) {
+                    // Each byte is compared as a char, so multibyte characters are scanned byte by
+                    // byte.
+                    word = (char)buffer[j];
+                    if (opquote) {
+                        if (word == QUOTE) {
+                            /* Closing word */
+                            opquote              =  false;
+                            if(selected[xi])
+                                os[trunkBreadthCount++]   = buffer[j];
+                        } else {
+                            if(word != separator) {
+                                if (selected[xi])
+                                    os[trunkBreadthCount++] = buffer[j];
+                            } else {
+                                if (!removeSeparators && selected[xi])
+                                    os[trunkBreadthCount++] = buffer[j];
+                            }
+                        }
+                    } else {
+                        if (word == QUOTE) {
+                            /* Opening word */
+                            opquote             =  true;
+                            // Quote characters are kept in the field text.
+                            if(selected[xi])
+                                os[trunkBreadthCount++]  = buffer[j];
+                        } else {
+                            if (word == separator) {
+                                if (selected[xi]) {
+                                    om                  =  new byte[trunkBreadthCount];
+                                    for (int k=0;k<trunkBreadthCount;k++) {
+                                        om[k]           =  os[k];
+                                    }
+                                    // An empty field between two separators is stored as an empty
+                                    // string.
+                                    fields_list[flIndex++] = sjis.GetString(om);
+                                }
+                                // Unselected fields are skipped but still advance xi.
+                                trunkBreadthCount      =  0;
+                                if (++xi>fieldCount) break;
+                            } else {
+                                if (selected[xi])
+                                    os[trunkBreadthCount++]  = buffer[j];
+                            } /* word */
+                        } /* word */
+                    }
+                }
+            }
+            // A final field is stored only if it holds at least one byte, so a trailing separator
+            // adds no empty field.
+            if (trunkBreadthCount > 0 && selected[xi]) {
+                om = new byte[trunkBreadthCount];
+                for (int k=0;k<trunkBreadthCount;k++) {
+                    om[k]              =  os[k];
+                }
+                fields_list[flIndex++] = sjis.GetString(om);
+            }
+            // fieldCount becomes the number of fields kept, which later calls use as their limit.
+            fieldCount                 =  flIndex;
+            return fieldCount;
+        }
+        public int fieldsList() {
+            return smashed_to_pieces();
+        }
+        /// <summary>
+        /// Splits, then appends bond and extra to each field; for "C:\bin" with '\\' and "a.bin"
+        /// this gives "C:\bin\a.bin".
+        /// </summary>
+        public int fieldsList(string extra, char bond) {
+            int    fieldCount     = smashed_to_pieces();
+            StringBuilder theFirst= new StringBuilder();
+            int          direction = 0;
+            foreach(string theFleshes in fields_list) {
+                theFirst    =  new StringBuilder();
+                theFirst.Append(fields_list[direction]);
+                theFirst.Append(bond);
+                theFirst.Append(extra);  
+                fields_list[direction++]    =  theFirst.ToString();
+                if (direction >= fieldCount) break;
+            }
+            return fieldCount;
+        }
+        public string  beginning() {
+            return fields_list[0];
+        }
+        public string field (int index) {
+            return fields_list[index];
+        }
+        /// <summary>
+        /// Joins the fields again with the separator, leaving a separator after the last field.
+        /// </summary>
+        public  string unite() {
+            int               fieldCount  =   smashed_to_pieces();
+            StringBuilder     united      =   new StringBuilder();
+            int               direction   =   0;
+            foreach(string theFleshes in fields_list) {
+                united.Append(fields_list[direction++]);
+                united.Append(separator);
+                if (direction>=fieldCount) break;
+            }
+            return united.ToString();
+        }
+        public string[] pieces() {
+            return fields_list;
+        }
+    }
+}

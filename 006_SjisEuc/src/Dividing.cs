@@ -1,0 +1,441 @@
+using System.Text;
+
+namespace SjisEuc
+{
+/// <summary>
+/// Splits a line into fields on a separator character, where a separator inside double quotes does
+/// not split. At most fieldCount fields are kept, 3000 by default.
+/// </summary>
+class Dividing
+{
+private const char QUOTE = '"';
+private const char SET = '1';
+
+private const int FIELD_COUNT = 3000;
+private const int ERROR_CODE = 1;
+
+
+
+private bool   removeSeparators;
+private bool[] selected;
+private byte[] buffer;
+private byte[] om;
+private byte[] os;
+private char separator;
+private int fieldCount;
+private string line;
+private string[] fields_list;
+
+
+
+/// <summary>
+/// Builds a string of fieldCount '1' characters, so every field is selected.
+/// </summary>
+private string supplyingBits( int fieldCount )
+{
+StringBuilder sb = new StringBuilder();
+
+
+for( int k = 0;
+     k < fieldCount;
+
+         ++k )
+{
+sb.Append( SET );
+} // for
+
+return sb.ToString();
+} // supplyingBits
+
+
+
+
+public Dividing( string l, char s )
+{
+fieldCount = FIELD_COUNT;
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = false;
+
+// One entry larger because field numbers start at 1, and selected[0] is never used.
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+char onOff;
+string assignZero_One = supplyingBits( fieldCount );
+
+for( int n = 0;
+     n < fieldCount;
+
+         ++n )
+{
+ onOff = assignZero_One[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+public Dividing( string l, char s, bool r )
+{
+fieldCount = FIELD_COUNT;
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = r;
+
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+char onOff;
+string assignZero_One = supplyingBits( fieldCount );
+
+for( int n = 0;
+     n < fieldCount;
+
+         ++n )
+{
+ onOff = assignZero_One[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+public Dividing( string l, int f, char s )
+{
+fieldCount = f;
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = false;
+
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+char onOff;
+string assignZero_One = supplyingBits( fieldCount );
+
+for( int n = 0;
+     n < fieldCount;
+
+         ++n )
+{
+ onOff = assignZero_One[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+public Dividing( string l, int f, char s, bool r )
+{
+fieldCount = f;
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = r;
+
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+char onOff;
+string assignZero_One = supplyingBits( fieldCount );
+
+for( int n = 0;
+     n < fieldCount;
+
+         ++n )
+{
+ onOff = assignZero_One[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+public Dividing( string l, string bits, int f, char s )
+{
+fieldCount = f; 
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = false;
+
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+
+
+char onOff;
+
+
+
+// bits must be at least f characters long; only '1' selects a field.
+for( int n = 0;
+     n < fieldCount; ++n )
+{
+ onOff = bits[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+public Dividing( string l, string bits, int f, char s, bool r )
+{
+fieldCount = f;
+
+fields_list = new string[ fieldCount ];
+
+line = l;
+
+removeSeparators = r;
+
+selected = new bool[ fieldCount + 1 ];
+
+separator = s;
+
+
+
+char onOff;
+
+
+
+for( int n = 0;
+     n < fieldCount; ++n )
+{
+ onOff = bits[ n ];
+ selected[ n +1 ] = ( onOff == SET ) ? true : false;
+} // for
+
+} // constructor
+
+
+
+/// <summary>
+/// Works on Shift_JIS (code page 932) bytes and decodes each field back to a string. Returns the
+/// number of fields stored and overwrites fieldCount with it, so a second call keeps at most that
+/// many fields.
+/// </summary>
+public int smashed_to_pieces()
+{
+bool quote = false;
+
+Encoding sjis = Encoding.GetEncoding( 932 );
+
+
+
+int ct_output = 1; // counting the data output
+int from1 = 0;     // counting how long the data stored
+int goInto = 0;    // counting the waiting data
+
+int length  = sjis.GetByteCount( line );
+
+buffer = sjis.GetBytes ( line );
+os     = new byte[ length ];
+
+
+
+char cc;
+
+for( int n = 0;
+     n < length;
+     n++ )
+{
+// Each byte is compared as a char, so a second byte of a double-byte character can equal the quote
+// or the separator and be treated as one.
+cc = (char) buffer[ n ];
+
+if( quote )
+{
+ if( cc == QUOTE )
+ {
+  quote = false;
+
+  if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+ }
+
+ else if( cc == separator )
+ {
+  // removeSeparators only drops separators found inside quotes; quote characters themselves stay
+  // in the field.
+  if( !removeSeparators ) 
+   {
+if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+}
+ }
+
+ else
+ {
+  if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+ }
+
+ continue;
+
+} // in quote if-then
+// out quote
+
+
+if( cc == QUOTE )
+{
+ quote = true;
+
+ if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+
+ continue;
+
+} // in quote after if-then
+
+
+if( cc == separator )
+{
+ if( selected[ ct_output ] ) 
+ {
+  // An unselected field still advances ct_output, but nothing is stored for it, so from1 counts
+  // stored fields only.
+  om = new byte[ goInto ];
+
+  for( int i = 0; i < goInto; ++i ) { om[i] = os[i]; }
+
+   fields_list[ from1++ ] = sjis.GetString( om );
+
+ } // if
+
+
+
+goInto = 0;
+
+ct_output++; if( ct_output > fieldCount ) { break; }
+
+
+continue;
+
+} // if
+
+
+if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+
+
+} // for
+ // A trailing empty field is not stored, so "a;b;" gives 2 fields, not 3.
+ if( goInto > 0 && selected[ ct_output ] ) 
+ {
+
+om = new byte[ goInto ];
+
+for( int j = 0; j < goInto; ++j ) { om[j] = os[j]; }
+
+ fields_list[ from1++ ] = sjis.GetString( om );
+
+} // if
+
+
+fieldCount = from1;
+
+return fieldCount;
+
+} // smashed_to_pieces
+
+
+
+public int fieldsList()
+{
+return smashed_to_pieces();
+}
+
+
+/// <summary>
+/// Splits the line, then appends bond and extra to each field. For example, "C:\\bin" with '\\' and
+/// "x.bin" gives "C:\\bin\\x.bin".
+/// </summary>
+public int fieldsList( string extra, char bond )
+{
+int max = smashed_to_pieces();
+StringBuilder shoesPolish = new StringBuilder();
+
+int sp = 0;
+
+foreach( string amount in fields_list )
+{
+shoesPolish = new StringBuilder();
+shoesPolish.Append( fields_list[sp] );
+shoesPolish.Append( bond );
+shoesPolish.Append( extra );
+
+fields_list[ sp++ ] = shoesPolish.ToString();
+
+if( sp >= max ) { break; }
+
+} // foreach
+
+return max;
+
+} // fieldsList
+
+
+
+public string beginning()
+{
+return fields_list[ 0 ];
+}
+
+
+
+public string field( int index )
+{
+return fields_list[ index ];
+}
+
+
+
+/// <summary>
+/// Joins the fields, each followed by the separator, so the result always ends with one.
+/// </summary>
+public string unite()
+{
+int max = smashed_to_pieces();
+StringBuilder nippon = new StringBuilder();
+
+int str = 0;
+
+foreach( string berman in fields_list )
+{
+nippon.Append( fields_list[ str++ ] );
+nippon.Append( separator );
+if( str >= max ) { break; }
+} // foreach
+
+return nippon.ToString();
+
+} // unite
+
+
+
+public string[] pieces()
+{
+return fields_list;
+}
+} // Dividing
+} // SjisEuc

@@ -49,10 +49,9 @@ namespace Atnd
                 {
                      return false;
                 }
-                // Separators are counted in the encoded bytes, but the scan stops at b.Length
-                // characters. For multibyte text that leaves trailing bytes unscanned.
+                // Separators are counted in the encoded bytes of each line.
                 buffer = encoded.GetBytes(b);
-                fieldLengthCount = maximumSpan(separator, b.Length);
+                fieldLengthCount = maximumSpan(separator, buffer.Length);
                 count = fieldLengthCount[1];
 
                 while (true)
@@ -63,7 +62,7 @@ namespace Atnd
                          break;
                      }
                      buffer = encoded.GetBytes(b);
-                     fieldLengthCount = maximumSpan(separator, b.Length);
+                     fieldLengthCount = maximumSpan(separator, buffer.Length);
                      field_count = fieldLengthCount[1];
                      if (field_count != count)
                      {
@@ -123,7 +122,7 @@ namespace Atnd
                    // lineCount is the number of LF bytes, so a final line with no trailing LF is
                    // not counted.
                    Console.Write (lineCount);
-                   if (count == 1)
+                   if (lineCount == 1)
                    {
                        Console.WriteLine (" line");
                    }
@@ -188,7 +187,7 @@ namespace Atnd
                    Console.Write (fileName);
                    Console.Write (": ");
                    Console.Write (lineCount);
-                   if (count == 1)
+                   if (lineCount == 1)
                    {
                        Console.WriteLine (" line");
                    }
@@ -198,7 +197,7 @@ namespace Atnd
                    }
                    // Throws when the file is shorter than point, because b is null there.
                    buffer = encoded.GetBytes(b);
-                   fieldLengthCount = maximumSpan(separator, b.Length);
+                   fieldLengthCount = maximumSpan(separator, buffer.Length);
                    // Subtracts the separator itself, so "a,bb,c" reports 2.
                    maximum = fieldLengthCount[0] - SEPARATOR_SIZE;
                    Console.Write ("maximum separator-to-separator span of ");

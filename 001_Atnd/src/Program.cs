@@ -72,13 +72,12 @@ namespace Atnd
                             return ',';
                   }
              }
-             // The result is the character's position in latin + ankana, not the character itself.
-             // This matches only where the position equals the code, as in the printable ASCII run
-             // starting at 32.
+             // The result is the character's position in latin + ankana, which is its code page 932
+             // byte.
              string latin = "" +
                 "                                 !\"#$%&'()*+,-./" +
                 "0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`" +
-                "abcdefghijklmnopqrstuvwxyz{|}~" + ");";
+                "abcdefghijklmnopqrstuvwxyz{|}~";
              string ankana = "" +
                 "                                  " +
                 "｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅ" +
@@ -91,6 +90,7 @@ namespace Atnd
 
         static void Main(string[] args)
         {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             bool measure = false;
             bool standard_input = false;
             bool detection = false;

@@ -30,7 +30,7 @@ namespace Dayu{
 //class constructors
 public CommandPath(){
   fieldCount  =  FIELD_COUNT;
-  line        =  Environment.GetEnvironmentVariable("Path");
+  line        =  Environment.GetEnvironmentVariable("Path") ?? Environment.GetEnvironmentVariable("PATH");
   }// end method
 
 public string errorToString(){

@@ -7,6 +7,7 @@ namespace  Dayu{
   class Program{
 //=====
     static void Main(string[] args){
+System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 int     error_check = 0;
 bool    carriage_return = true;
 bool    more = true;
@@ -65,6 +66,7 @@ foreach(string tag in args){
     switch(source){
     case "-a":
     case "-e":
+    case "-s":
       // Only the first character after the switch is kept, so "-aNX" uses N.
       transfer_symbol = tag.Substring(2,1);
       setFile = false;

@@ -38,7 +38,7 @@ namespace Diyo {
          * ------------------------------------------------------------ */ 
         public CommandPath() {
             fieldCount =  FIELD_COUNT;
-            line       =  Environment.GetEnvironmentVariable("Path");
+            line       =  Environment.GetEnvironmentVariable("Path") ?? Environment.GetEnvironmentVariable("PATH");
         }
 
         /* ------------------------------------------------------------ *

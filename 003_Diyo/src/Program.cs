@@ -12,6 +12,7 @@ namespace Diyo {
             /*------------------------------------------------------------------*
              *  Main                                                            *
              *------------------------------------------------------------------*/
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             bool             whichFunction  = false, 
                              show_which_table   = false;
             Editing          edit           = new Editing();

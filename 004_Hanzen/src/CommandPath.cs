@@ -24,7 +24,7 @@ namespace Hanzen {
 
         public CommandPath() {
             fieldCount      = FIELD_COUNT;
-            line            = Environment.GetEnvironmentVariable("Path");
+            line            = Environment.GetEnvironmentVariable("Path") ?? Environment.GetEnvironmentVariable("PATH");
         }
 
         public string errorToString() {

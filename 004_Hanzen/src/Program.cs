@@ -6,6 +6,7 @@ namespace Hanzen {
     /// With no arguments it filters standard input to standard output and exits.
     /// </summary>
     static void Main(string[] args) {
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         bool  first_time   = true;
         bool  whichTable   = false;
         Guide g            = new Guide();

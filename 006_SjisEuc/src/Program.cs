@@ -22,6 +22,7 @@ return halfWord;
 
 static void Main( string[] args )
 {
+System.Text.Encoding.RegisterProvider( System.Text.CodePagesEncodingProvider.Instance );
 
 // True  produces 0x0d 0x0a
 // False produces 0x0a

@@ -154,7 +154,8 @@ public CommandPath()
 {
 fieldCount = FIELD_COUNT;
 
-line = System.Environment.GetEnvironmentVariable( "Path" );
+line = System.Environment.GetEnvironmentVariable( "Path" )
+    ?? System.Environment.GetEnvironmentVariable( "PATH" );
 }
 
 

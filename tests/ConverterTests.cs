@@ -33,15 +33,15 @@ namespace Tests
         public void SjisEucWritesEucJpWithLfOrCrLf()
         {
             var run = new Run(tables: true);
-            run.Write("doc.txt", Sjis("A亜①\r\nz\r\n"));
+            run.Write("doc.txt", Sjis("Aｶ亜①\r\nz\r\n"));
             run.Start("SjisEuc", "doc.txt");
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(Run.Hex("41 B0A1 ADA1 0A 7A 0A"), run.Read("SjisEuc.txt"));
+            Assert.Equal(Run.Hex("41 B6 B0A1 ADA1 0A 7A 0A"), run.Read("SjisEuc.txt"));
 
             run.Start("SjisEuc", "-CRLF", "doc.txt", "euc.txt", "-w");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("MS932~EUC-JP.bin is primarily accessible to SjisEuc.\n", run.Text);
-            Assert.Equal(Run.Hex("41 B0A1 ADA1 0D0A 7A 0D0A"), run.Read("euc.txt"));
+            Assert.Equal(Run.Hex("41 B6 B0A1 ADA1 0D0A 7A 0D0A"), run.Read("euc.txt"));
         }
 
         [Fact]

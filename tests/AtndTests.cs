@@ -41,6 +41,10 @@ namespace Tests
             run.Start("Atnd", "-c1", "-p6", "-n", "f.txt");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal("         5|L5\n         6|L6\n         7|L7\n", run.Text);
+
+            // The file ends one line after the target: the window still starts 2 lines before it.
+            Assert.Equal("L7\nL8\nL9\nL10\n", run.Start("Atnd", "-c2", "-p9", "f.txt").Text);
+            Assert.Equal("L7\nL8\nL9\nL10\n", run.Start("Atnd", Run.Utf8.GetBytes(Ten), "-c2", "-p9").Text);
         }
 
         [Fact]
@@ -79,6 +83,11 @@ namespace Tests
             run.Write("one.txt", Run.Sjis.GetBytes("亜亜\n"));
             Assert.Equal("one.txt: 1 line\nmaximum LF-to-LF span of 4 bytes (line-1)\n亜亜\n",
                 run.Start("Atnd", "-LF", "-p1", "one.txt").Text);
+
+            // A last line with no LF is counted and measured.
+            run.Write("n.txt", Run.Sjis.GetBytes("a\nbbb"));
+            Assert.Equal("n.txt: 2 lines\nmaximum LF-to-LF span of 3 bytes (line-2)\na\n",
+                run.Start("Atnd", "-LF", "-p1", "n.txt").Text);
         }
 
         [Fact]

@@ -22,9 +22,10 @@ namespace Atnd
         {
             try
             {
-                 System.IO.StreamWriter sw = new System.IO.StreamWriter("error.txt", NO_APPENDING, System.Text.Encoding.Default);
-                 sw.WriteLine(messages);
-                 sw.Close();
+                 using (System.IO.StreamWriter sw = new System.IO.StreamWriter("error.txt", NO_APPENDING, System.Text.Encoding.Default))
+                 {
+                      sw.WriteLine(messages);
+                 }
             }
             catch (System.IO.IOException e1)
             {
@@ -39,13 +40,13 @@ namespace Atnd
         }
 
         /// <summary>
-        /// Throws NullReferenceException if no log write has failed, because e is still null.
+        /// Joins the last message with the stored exception, if a log write has failed.
         /// </summary>
         public string info()
         {
             string message = messages;
             message += " | ";
-            message += e.ToString ();
+            message += e?.ToString ();
             return message;
         }
     }

@@ -119,8 +119,7 @@ namespace Atnd
                 {
                    Console.Write (fileName);
                    Console.Write (": ");
-                   // lineCount is the number of LF bytes, so a final line with no trailing LF is
-                   // not counted.
+                   // lineCount counts a final line with no trailing LF too.
                    Console.Write (lineCount);
                    if (lineCount == 1)
                    {
@@ -195,8 +194,8 @@ namespace Atnd
                    {
                        Console.WriteLine (" lines");
                    }
-                   // Throws when the file is shorter than point, because b is null there.
-                   buffer = encoded.GetBytes(b);
+                   // When the file is shorter than point, b is null and an empty line is measured.
+                   buffer = encoded.GetBytes(b ?? EMPTY);
                    fieldLengthCount = maximumSpan(separator, buffer.Length);
                    // Subtracts the separator itself, so "a,bb,c" reports 2.
                    maximum = fieldLengthCount[0] - SEPARATOR_SIZE;
@@ -324,14 +323,25 @@ namespace Atnd
                  }
                  index ++;
             }
+            // A final line with no trailing LF is measured as if it had one.
+            if (bufferSize > 0 && buffer[bufferSize - 1] != '\x0a')
+            {
+                 count ++;
+                 int length = bufferSize - 1 - newArrival + newLineLength;
+                 if (length > maximum)
+                 {
+                      maximum = length;
+                      lineNumber = count;
+                 }
+            }
             lineCount = count;
             return maximum;
         }
 
         /// <summary>
         /// Returns {longest span, separator count} over buffer[0..size). The first span runs from
-        /// the start through the first separator, and later spans run from one separator to the
-        /// next. A line with no separator gives {0, 0}.
+        /// the start through the first separator, later spans run from one separator to the next,
+        /// and the last from the final separator to the end. A line with no separator gives {0, 0}.
         /// </summary>
         public int[] maximumSpan(int separator, int size)
         {
@@ -372,6 +382,10 @@ namespace Atnd
                         newArrival = index;
                  }
                  index ++;
+            }
+            if (newArrival != NOT_FOUND && size - newArrival > maximum)
+            {
+                 maximum = size - newArrival;
             }
             value[0] = maximum;
             value[1] = count;

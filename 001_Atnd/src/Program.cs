@@ -41,10 +41,10 @@ namespace Atnd
             {
                  return ',';
             }
-            if (c == '\\')
+            // A backslash that ends the text is the separator itself.
+            if (c == '\\' && q + 1 < length)
             {
                    q ++;
-                   // Throws IndexOutOfRangeException when the backslash is the last character.
                    c = s[q];
                    string h;
                    switch (c)
@@ -62,8 +62,11 @@ namespace Atnd
                        case 's' :
                             return ' ';
                        case 'x' :
-                            // Needs exactly three characters, such as "x2C"; a shorter tail throws
-                            // ArgumentOutOfRangeException.
+                            // Needs three characters, such as "x2C"; a shorter tail gives ','.
+                            if (q + 3 > length)
+                            {
+                                 return ',';
+                            }
                             h = s.Substring(q, 3);
                             value = 0xffff & hexadecimal_to_integer (h);
                             mark =  (char) value;
@@ -82,8 +85,9 @@ namespace Atnd
                 "                                  " +
                 "｡｢｣､･ｦｧｨｩｪｫｬｭｮｯｰｱｲｳｴｵｶｷｸｹｺｻｼｽｾｿﾀﾁﾂﾃﾄﾅ" +
                 "ﾆﾇﾈﾉﾊﾋﾌﾍﾎﾏﾐﾑﾒﾓﾔﾕﾖﾗﾘﾙﾚﾛﾜﾝﾞﾟ";
-                // Not found gives -1, which masks to 0xFFFF.
-                value = 0xffff & (latin + ankana).IndexOf (c); 
+                // The search starts at 32, past the padding, so a space gives 32. Not found gives -1,
+                // which masks to 0xFFFF.
+                value = 0xffff & (latin + ankana).IndexOf (c, 32); 
                 mark = (char) value;
              return mark;
         }
@@ -366,7 +370,7 @@ namespace Atnd
             
              // -tN shows the last N lines. point is the file's line count, and the window ends at
              // that last line. For -t9 on a 100-line file: line = 100, before = 8.
-             if (p > 1)
+             if (p > 0)
              {
                   line = point ;
                   before = p - 1;
@@ -374,7 +378,7 @@ namespace Atnd
                   last = before + 1 + after;
              }
 
-             if (last > 1)
+             if (last > 1 || p > 0)
              {
                         aBuffer = new RingBuffer (character, after, before, line, standard_input);
                         detection = aBuffer.reading (aFileName);

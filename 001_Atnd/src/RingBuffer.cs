@@ -169,11 +169,16 @@ namespace Atnd
                 reader.Close();
 
                 // When the input ends before the lines after the target arrive, the partial window
-                // is still printed.
+                // is still printed, less the oldest lines that those missing lines would have pushed
+                // out.
                 if (detection)
                 {
                     if (! showing)
                     {
+                        for (int missing = after - (lineNumber - point); missing > 0; missing --)
+                        {
+                            ring.Dequeue ();
+                        }
                         showRing ();
                         showing = true;
                     }

@@ -150,11 +150,16 @@ namespace Atnd
                            }
                        }
             }
-            // Flushes a window that the end of the input cut short.
+            // Flushes a window that the end of the input cut short, less the oldest lines that the
+            // missing lines would have pushed out.
             if (detection)
             {
                     if (! showing)
                     {
+                        for (int missing = after - (lineNumber - point); missing > 0; missing --)
+                        {
+                            ring.Dequeue ();
+                        }
                         showRing ();
                         showing = true;
                     }

@@ -43,8 +43,9 @@ namespace Tests
             Assert.Equal(Edited(run, ShiftJisTable, RecordA, 0x4E, 0x00), run.Read(ShiftJisTable));
             Assert.Equal(Sjis("NBN\r\n"), run.Read("Dayu.txt"));
 
-            run.Start("Dayu", "-LF", "-kA", "-aN", "doc.txt", "dest.txt");
-            Assert.Equal(Sjis("NBN\n"), run.Read("dest.txt"));
+            run.Start("Dayu", "-LF", "-kA", "-aN", "doc.txt", "d");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(Sjis("NBN\n"), run.Read("d"));
         }
 
         [Fact]
@@ -72,6 +73,18 @@ namespace Tests
             run.Start("Dayu", "-f", "rules.txt");
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(Sjis("MM\r\n"), run.Read("Dayu.txt"));
+
+            // Lines too short to hold a pair are passed over; a file with none leaves the table.
+            run.Write("rules.txt", Run.Utf8.GetBytes("\nC\nCK\n"));
+            run.Write("c.txt", Sjis("C\n"));
+            run.Start("Dayu", "-f", "rules.txt", "c.txt", "short.txt");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(Sjis("K\r\n"), run.Read("short.txt"));
+            byte[] table = run.Read(ShiftJisTable);
+            run.Write("none.txt", new byte[0]);
+            run.Start("Dayu", "-f", "none.txt", "c.txt", "none.out");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(table, run.Read(ShiftJisTable));
         }
 
         [Fact]
@@ -95,6 +108,18 @@ namespace Tests
         }
 
         [Fact]
+        public void DayuAndDiyoWithoutTableExitOne()
+        {
+            var run = new Run();
+            run.Write("doc.txt", Sjis("A\n"));
+            run.Start("Dayu", "-kA", "-aN", "doc.txt");
+            Assert.Equal(1, run.ExitCode);
+            Assert.False(File.Exists(run.PathOf("Dayu.txt")));
+            Assert.Equal(1, run.Start("Diyo", "-kA", "-aN", "new.bin").ExitCode);
+            Assert.False(File.Exists(run.PathOf("new.bin")));
+        }
+
+        [Fact]
         public void DiyoEditsTableInPlaceOrIntoFile()
         {
             var run = new Run(tables: true).Start("Diyo", "-kA", "-aN", "new.bin");
@@ -105,6 +130,12 @@ namespace Tests
 
             run.Start("Diyo", "-kA", "-aN");
             Assert.Equal(Edited(run, EucTable, RecordA, 0x4E, 0x00), run.Read(EucTable));
+
+            byte[] expected = run.Read(EucTable);
+            expected[RecordA + 4 + 2] = 0x4D;
+            run.Start("Diyo", "-kB", "-aM", "x");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(expected, run.Read("x"));
         }
 
         [Fact]
@@ -129,6 +160,17 @@ namespace Tests
             Assert.Equal(0, run.ExitCode);
             run.Start("SjisEuc", "doc.txt");
             Assert.Equal(Run.Hex("42 A3B2 0A"), run.Read("SjisEuc.txt"));
+
+            // Lines too short to hold a pair are passed over; a file with none leaves the table.
+            run.Write("bars.txt", Run.Utf8.GetBytes("\nA\nAC\n"));
+            run.Start("Diyo", "-f", "bars.txt");
+            Assert.Equal(0, run.ExitCode);
+            run.Start("SjisEuc", "doc.txt");
+            Assert.Equal(Run.Hex("43 A3B2 0A"), run.Read("SjisEuc.txt"));
+            byte[] table = run.Read(EucTable);
+            run.Write("none.txt", new byte[0]);
+            Assert.Equal(0, run.Start("Diyo", "-f", "none.txt").ExitCode);
+            Assert.Equal(table, run.Read(EucTable));
         }
     }
 }

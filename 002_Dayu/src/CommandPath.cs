@@ -24,6 +24,9 @@ namespace Dayu{
       }catch(IOException e){
         is_open = false;
         i_o_exception = e;
+      }catch(Exception){
+        // A file that may not be read, or a name that is no path, is passed over too.
+        is_open = false;
       }
       return is_open;
       }// end mehtod

@@ -184,6 +184,16 @@ public int smashed_to_pieces(){
   os = new byte[num_bytes];
 
   for(int i=0; i<num_bytes; i++){
+    // A double-byte character is copied whole, so its second byte is never taken for the quote or
+    // the separator.
+    if(((0x81 <= buffer[i] && buffer[i] <= 0x9F) || (0xE0 <= buffer[i] && buffer[i] <= 0xFC)) && i+1 < num_bytes){
+      if(selected[field_no]){
+        os[list_no++] = buffer[i];
+        os[list_no++] = buffer[i+1];
+        }// end if
+      i++;
+      continue;
+      }// end if
     element = (char)buffer[i];
     if(quote){
       if(element == QUOTE){
@@ -244,9 +254,7 @@ if(selected[field_no]){
   fields_list[piece_no++] = shiftJis.GetString(om);
   }// end if
   }// end if
-// fieldCount shrinks to the stored count, so the next parse stops sooner.
-fieldCount = piece_no;
-return fieldCount;
+return piece_no;
 }// end method
 
 // the number of fields is delivered as the return value
@@ -261,13 +269,13 @@ public int fieldsList(string extra,char bond){
   StringBuilder tray = new StringBuilder();
 
   foreach(string s in fields_list){
+    // Stops after the parsed fields, so unused array slots are never read.
+    if(count >= i)break;
     tray = new StringBuilder();
     tray.Append(fields_list[count]);
     tray.Append(bond);
     tray.Append(extra);
     fields_list[count++] = tray.ToString();
-    // Stops after the parsed fields, so unused array slots are never read.
-    if(count >= i)break;
   }// end for
 
   return i;
@@ -290,9 +298,9 @@ public string unite(){
   StringBuilder tray = new StringBuilder();
 
   foreach(string s in fields_list){
+    if(count >= i)break;
     tray.Append(fields_list[count++]);
     tray.Append(separator);
-    if(count >= i)break;
   }// end for
 
 return tray.ToString();

@@ -43,8 +43,8 @@ if(File.Exists(binaryName))File.Delete(binaryName);
 
 try{
   int length;
-  Stream temporaryFile = File.OpenRead(TEMPORARY_BINARY);
-  Stream resultFile = File.OpenWrite(binaryName);
+  using Stream temporaryFile = File.OpenRead(TEMPORARY_BINARY);
+  using Stream resultFile = File.OpenWrite(binaryName);
 
   while(true){
     length = temporaryFile.Read(buffer,0,BLOCK_SIZE);
@@ -175,9 +175,9 @@ for(i=0; i<=3; i++){
   inFile = File.OpenRead(f[i]);
   restrainedCode_ = f[i];
   inFile.Close();
-  }catch(IOException e){
+  }catch(Exception e){
     Error.handler(e.ToString());
-    if(i == 2){
+    if(i == 3){
       Console.Error.WriteLine(MS932_SJIS_BIN);
       return false;
       }// end if
@@ -232,8 +232,7 @@ inFile.Close();
 outFile.Close();
 
 // rename "outFile(binary.tmp)" to "binaryName"
-renameBinaryFile(binaryName);
-return true;
+return renameBinaryFile(binaryName);
 }//- - - - - - - - - - - The 1st pattern - - end
 
 //- - - - - - - - - - - - - - - method 3 - - beginning
@@ -249,7 +248,7 @@ CommandPath commandPath;
 int normalCode;
 int substituteCode = 0x8750; // substituteCode
 int i;
-int sequenceLength = 0;
+int sequenceLength = -1;
 string line;
 string name;
 string normal;
@@ -275,11 +274,17 @@ records = new StreamReader(text,Encoding.Default);
 for(i=0;i<DATA_ARRAY_LIMIT;i++){
   line = records.ReadLine();
   if(line == null)break;
-  // Each line must hold at least two characters: the normal one, then its substitute.
+  // Each line must hold at least two characters: the normal one, then its substitute. A shorter
+  // line holds no pair and is passed over.
+  if(line.Length < 2){
+    i--;
+    continue;
+  }
   normal = line.Substring(0,1);
   substitute = line.Substring(1,1);
   data[i] = new NormalSubstitute(normal,substitute,PLEASE_CHECK);
-  // sequenceLength is the last filled index, not the count, and the loop below uses <=.
+  // sequenceLength is the last filled index, not the count, and the loop below uses <=; it stays -1
+  // when the file holds no pair.
   sequenceLength = i;
   }// end for
 
@@ -302,9 +307,9 @@ for(i=0; i<=3; i++){
     inFile = File.OpenRead(f[i]);
     restrainedCode_ = f[i];
     inFile.Close();
-  }catch(IOException e){
+  }catch(Exception e){
     Error.handler(e.ToString());
-    if(i == 2){
+    if(i == 3){
       Console.Error.WriteLine(MS932_SJIS_BIN);
       return false;
       }// end if
@@ -372,13 +377,12 @@ inFile.Close();
 outFile.Close();
 
 // rename "outFile(binary.tmp)" to "binaryName"
-renameBinaryFile(binaryName);
+stat = renameBinaryFile(binaryName);
 // edit restrainedCode_ to CS
 
 }catch(IOException e){
 // an issue related to the file system on a computer
   Error.handler(e.ToString());
-  // Only I/O failures are caught; a short rules line throws out of this method.
   Console.Error.WriteLine(text);
   stat = false;
 }// end try

@@ -28,12 +28,12 @@ public Error(string m){
   }// end constructor
 
 /// <summary>
-/// Joins the last message with the stored exception.
+/// Joins the last message with the stored exception, if a write has failed.
 /// </summary>
 public string info(){
   string i = messages;
   i += " | ";
-  i += i_o_exception.ToString();
+  i += i_o_exception?.ToString();
   return i;
   }// end method 
   }// end class

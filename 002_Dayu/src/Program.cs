@@ -61,8 +61,8 @@ foreach(string tag in args){
     whichTable = true;
     break;
   default:
-    // Any other argument must be at least two characters long, or Substring throws.
-    source = tag.Substring(0,2);
+    // A word of two characters or fewer is no switch with its character.
+    source = (tag.Length > 2) ? tag.Substring(0,2) : "";
     switch(source){
     case "-a":
     case "-e":
@@ -99,13 +99,13 @@ foreach(string tag in args){
 // Without -f a single pair is edited; with -f the rules file supplies many pairs.
 if(setFileName.Length == 0){
 // the default file for rules on single edit
-t.editRecord(record_symbol.Substring(0,1),
-  transfer_symbol.Substring(0,1),restrainedCode,whichTable);
+error_check = t.editRecord(record_symbol.Substring(0,1),
+  transfer_symbol.Substring(0,1),restrainedCode,whichTable) ? 0 : 1;
 
 // use a file name what programmer records a pair of characters
 if(document.Length == 0)document = "sortkCxx.txt";
 }else{
-t.editManyRecords(setFileName,restrainedCode,whichTable);
+error_check = t.editManyRecords(setFileName,restrainedCode,whichTable) ? 0 : 1;
 
 // use a text file contained by command line
 if(document.Length == 0)document = setFileName;

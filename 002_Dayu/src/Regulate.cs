@@ -29,8 +29,8 @@ int inverted(byte[] c){
   }// end method
 
 /// <summary>
-/// Returns true on success, but also true when the table fails to load, since error_check starts
-/// out true.
+/// Returns true on success, and false when the table fails to load or the document cannot be
+/// converted.
 /// </summary>
 public bool reading(string binaryName){
 bool    error_check = true;
@@ -62,7 +62,7 @@ s = new SparseSJIS();
 if(!s.setting(whichTable)){
   Console.Error.WriteLine("s->setting(whichTable)");
   // The output file is left untouched when the table cannot be loaded.
-  return error_check;
+  return false;
 }// end if
 
 // delete again in case the file(binaryName) already exists

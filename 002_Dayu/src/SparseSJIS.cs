@@ -72,8 +72,8 @@ binaryName = assembly_directory
       }// end method
 
 /// <summary>
-/// Loads the first readable table file and fills sparse; returns false only when the first three
-/// candidates all fail.
+/// Loads the first readable table file and fills sparse; returns false when all four candidates
+/// fail.
 /// </summary>
 public bool setting(bool whichTable){
 byte[]    kanji = new byte[4];
@@ -102,11 +102,10 @@ try{
     Console.WriteLine(restrainedCode_ + " is primarily accessible to Dayu.");
     }
 
-  }catch(IOException e){
+  }catch(Exception e){
     Error.handler(e.ToString());
-    // Only a failure at i == 2 aborts; failures at 0 and 1 fall through, and a failure at 3 leaves
-    // the last value in place.
-    if(i == 2){
+    // Only a failure at the last candidate aborts; earlier failures fall through to the next one.
+    if(i == 3){
 // there is no trace of MS932~Shift_JIS.bin anywhere
       Console.Error.WriteLine(MS932_SJIS_BIN);
       return false;
@@ -117,7 +116,7 @@ try{
   break;
 }// end for
 
-// Reads whatever candidate was chosen last, and throws if even that one cannot be opened.
+// Reads the candidate that opened.
 Stream s = File.OpenRead(restrainedCode_);
 
 for(i=1;i <= RECORD_COUNT; i++){

@@ -27,6 +27,9 @@ namespace Diyo {
             } catch(IOException e) {
                 result        =  false;
                 i_o_exception =  e;
+            } catch(Exception) {
+                // A file that may not be read, or a name that is no path, is passed over too.
+                result        =  false;
             }
             return result;
         }

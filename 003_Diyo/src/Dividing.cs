@@ -186,8 +186,16 @@ namespace Diyo {
             {
                 char   word;
                 for (int j=0 ; j<length; j++) {
-                    // Each byte is compared as a char, so multibyte characters are scanned byte by
-                    // byte.
+                    // A double-byte character is copied whole, so its second byte is never taken
+                    // for the quote or the separator.
+                    if (((0x81<=buffer[j] && buffer[j]<=0x9F) || (0xE0<=buffer[j] && buffer[j]<=0xFC)) && j+1<length) {
+                        if (selected[xi]) {
+                            os[trunkBreadthCount++] = buffer[j];
+                            os[trunkBreadthCount++] = buffer[j+1];
+                        }
+                        j++;
+                        continue;
+                    }
                     word = (char)buffer[j];
                     if (opquote) {
                         if (word == QUOTE) {
@@ -242,9 +250,7 @@ namespace Diyo {
                 }
                 fields_list[flIndex++] = sjis.GetString(om);
             }
-            // fieldCount becomes the number of fields kept, which later calls use as their limit.
-            fieldCount                 =  flIndex;
-            return fieldCount;
+            return flIndex;
         }
         public int fieldsList() {
             return smashed_to_pieces();
@@ -258,12 +264,12 @@ namespace Diyo {
             StringBuilder theFirst= new StringBuilder();
             int          direction = 0;
             foreach(string theFleshes in fields_list) {
+                if (direction >= fieldCount) break;
                 theFirst    =  new StringBuilder();
                 theFirst.Append(fields_list[direction]);
                 theFirst.Append(bond);
                 theFirst.Append(extra);  
                 fields_list[direction++]    =  theFirst.ToString();
-                if (direction >= fieldCount) break;
             }
             return fieldCount;
         }
@@ -281,9 +287,9 @@ namespace Diyo {
             StringBuilder     united      =   new StringBuilder();
             int               direction   =   0;
             foreach(string theFleshes in fields_list) {
+                if (direction>=fieldCount) break;
                 united.Append(fields_list[direction++]);
                 united.Append(separator);
-                if (direction>=fieldCount) break;
             }
             return united.ToString();
         }

@@ -174,11 +174,11 @@ namespace Diyo {
                     checker   =  File.OpenRead(bins[i]);
                     workFile  =  bins[i];
                     checker.Close();
-                } catch (IOException e) {
+                } catch (Exception e) {
                     Error.handler(e.ToString()); 
-                    // The search is abandoned when the third candidate fails, so the executable's
-                    // folder is tried only if the PATH candidate opens.
-                    if (i==2) {
+                    // The search is abandoned when the last candidate, the executable's folder,
+                    // fails too.
+                    if (i==3) {
                         Console.Error.WriteLine(SJIS_EUC_BIN);
                         return false;
                     }
@@ -226,9 +226,8 @@ namespace Diyo {
                 workingToWrite.Close();
                 // The result is written to the temporary file first and copied to binaryName
                 // afterwards, so the source table is never written while it is read.
-                renameBinaryFile(binaryName);
+                return renameBinaryFile(binaryName);
             }
-            return true;
         }
         /// <summary>
         /// Same rewrite as editRecord, with pairs read from the text file; each line gives the
@@ -246,7 +245,7 @@ namespace Diyo {
                             substituteCode  = 0x8750,
                             recordCode      = 0,
                             pair            = 0,
-                            setLimit        = 0;
+                            setLimit        = -1;
             string          normal          = null,
                             substitute      = null,
                             eucjpBin        = accessable.pathName(SJIS_EUC_BIN),
@@ -261,17 +260,21 @@ namespace Diyo {
             try {
                 StreamReader    piper;
                 piper       =   new StreamReader(text, Encoding.Default);
-                // At most DATA_ARRAY_LIMIT lines are read; a line shorter than two characters
-                // makes Substring throw.
+                // At most DATA_ARRAY_LIMIT pairs are read; a line shorter than two characters
+                // holds no pair and is passed over.
                 for (int i=0; i<DATA_ARRAY_LIMIT; i++ ) {
                     string  line;
                     line    =   piper.ReadLine();
                     if (line == null) break;
+                    if (line.Length < 2) {
+                        i--;
+                        continue;
+                    }
                     normal     =   line.Substring( 0, 1 );
                     substitute =   line.Substring( 1, 1 );
                     data[i]    =   new NormalSubstitute(normal,substitute,true);
                     // setLimit is the index of the last pair stored, so the later loop runs to it
-                    // inclusively.
+                    // inclusively; it stays -1 when the file holds no pair.
                     setLimit   =   i;
                 }
                 piper.Close();
@@ -292,9 +295,9 @@ namespace Diyo {
                         workFile   =   bins[i];
                         checker.Close();
                         break;
-                    } catch (IOException e) {
+                    } catch (Exception e) {
                         Error.handler(e.ToString()); 
-                        if (i==2) {
+                        if (i==3) {
                             Console.Error.WriteLine(SJIS_EUC_BIN);
                             return false;
                         }
@@ -347,7 +350,7 @@ namespace Diyo {
                     }
                     workingToRead.Close();
                     workingToWrite.Close();
-                    renameBinaryFile(binaryName);
+                    result = renameBinaryFile(binaryName);
                 }
             } catch(IOException error) {
                 Error.handler(error.ToString()); 

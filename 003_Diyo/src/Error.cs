@@ -52,7 +52,7 @@ namespace Diyo {
             string result;
             result     =   messages;
             result     +=  " | ";
-            result     +=   error.ToString();
+            result     +=   error?.ToString();
             return result;
         }
         /*--------------------------------------------------------------*

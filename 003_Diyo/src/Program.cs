@@ -48,8 +48,8 @@ namespace Diyo {
                     continue;
                 } //switch into.
                 // Two-character prefixes carry their character in the third position, e.g. -kﾅ; an
-                // argument shorter than three characters makes Substring throw.
-                equalsTo   = param.Substring(0,2);
+                // argument shorter than three characters is no such prefix.
+                equalsTo   = (param.Length > 2) ? param.Substring(0,2) : "";
                 switch (equalsTo) {
                 case "-a":
                     substituteBar  = param.Substring(2, 1);
@@ -79,14 +79,14 @@ namespace Diyo {
             }
             // Without -f a single pair is edited, by default ⑳ to 廿.
             if ( normal.Length == 0 ) {
-                edit.editRecord(normalBar,
+                exitStatus = edit.editRecord(normalBar,
                                 substituteBar,
                                 binaryName,
-                                show_which_table);
+                                show_which_table) ? 0 : 1;
             } else {
-                edit.editManyRecords(normal,
+                exitStatus = edit.editManyRecords(normal,
                                      binaryName,
-                                     show_which_table);
+                                     show_which_table) ? 0 : 1;
             }
             Environment.Exit(exitStatus);
         }   /*----------------------------------------------------------*

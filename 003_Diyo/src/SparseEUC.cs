@@ -97,9 +97,9 @@ namespace Diyo {
                         Console.WriteLine(workFile +
                             " is primarily accessible to Diyo.");
                     }
-                } catch (IOException e) {
+                } catch (Exception e) {
                     Error.handler(e.ToString()); 
-                    if (i==2) {
+                    if (i==3) {
                         Console.Error.WriteLine(SJIS_EUC_BIN);
                         return false;
                     }

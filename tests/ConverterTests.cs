@@ -19,14 +19,20 @@ namespace Tests
             run.Start("Hanzen", "hankaku", "zenkaku", "-w");
             Assert.Equal("Hankaku~Zenkaku_katakana.bin is primarily accessible to Hanzen.\n", run.Text);
             Assert.Equal(Sjis("ガギパ AB 亜ア。\r\n"), run.Read("zenkaku"));
+
+            // A mark with no kana before it is dropped.
+            run.Write("marks", Sjis("ﾞｶaﾟ\r\n"));
+            run.Start("Hanzen", "marks", "marked");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(Sjis("カa\r\n"), run.Read("marked"));
         }
 
         [Fact]
         public void HanzenFiltersStandardInputWithCrLf()
         {
-            var run = new Run(tables: true).Start("Hanzen", Run.Utf8.GetBytes("ﾎﾟｯﾄ 1\nｺﾞ\n"));
+            var run = new Run(tables: true).Start("Hanzen", Run.Utf8.GetBytes("ﾎﾟｯﾄ 1\nｺﾞ\nﾞｶaﾟ\n"));
             Assert.Equal(0, run.ExitCode);
-            Assert.Equal(Sjis("ポット 1\r\nゴ\r\n"), run.Output);
+            Assert.Equal(Sjis("ポット 1\r\nゴ\r\nカa\r\n"), run.Output);
         }
 
         [Fact]

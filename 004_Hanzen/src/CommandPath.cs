@@ -18,6 +18,9 @@ namespace Hanzen {
             } catch(IOException exception) {
                 is_succeeded = false;
                 i_o_exception = exception;
+            } catch(Exception) {
+                // A file that may not be read, or a name that is no path, is passed over too.
+                is_succeeded = false;
             }
             return is_succeeded;
         }

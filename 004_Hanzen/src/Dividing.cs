@@ -142,8 +142,16 @@ namespace Hanzen {
             os     = new byte[buffer_bytes];
             { char     c;
               for(int i = 0; i < buffer_bytes; i++) {
-                // Each byte is compared as a char, so a separator or quote value inside a two-byte
-                // character would also split.
+                // A double-byte character is copied whole, so its second byte is never taken for
+                // the quote or the separator.
+                if(((0x81 <= buffer[i] && buffer[i] <= 0x9F) || (0xE0 <= buffer[i] && buffer[i] <= 0xFC)) && i + 1 < buffer_bytes) {
+                    if(selected[place] == true) {
+                        os[receptor_index++] = buffer[i];
+                        os[receptor_index++] = buffer[i + 1];
+                    }
+                    i++;
+                    continue;
+                }
                 c                          = (char)buffer[i];
                 if(insideQuote) {
                     if(QUOTE == c) {
@@ -198,9 +206,7 @@ namespace Hanzen {
                         Encoding.GetEncoding(932).GetString(om);
                 }
             }
-            // fieldCount becomes the number of fields kept, so later calls use this count.
-            fieldCount = index;
-            return fieldCount;
+            return index;
         }
 
         public int fieldsList() {
@@ -217,13 +223,13 @@ namespace Hanzen {
             s                 = new StringBuilder();
             int i = 0;
             for(; i < fields_list.Length; i++) {
+                // Stops after the c-th field, and touches no slot when c is 0.
+                if(i >= c) break;
                 s.Clear();
                 s.Append(fields_list[i]);
                 s.Append(bond);
                 s.Append(extra);
                 fields_list[i]  = s.ToString();
-                // Stops after the c-th field, but still appends to the first slot when c is 0.
-                if(i + 1 >= c) break;
             }
             return c;
         }
@@ -245,9 +251,9 @@ namespace Hanzen {
             diadem            = new StringBuilder();
             int i = 0;
             for(; i < fields_list.Length; i++) {
+                if(i >= c) break;
                 diadem.Append(fields_list[i]);
                 diadem.Append(separator);
-                if(i + 1 >= c) break;
             }
             return diadem.ToString();
         }

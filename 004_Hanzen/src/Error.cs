@@ -29,8 +29,7 @@ namespace Hanzen {
         public string info() {
             string info = messages;
             info += " | ";
-            // Throws if no write ever failed, because the stored exception is then still null.
-            info += i_o_exception.ToString();
+            info += i_o_exception?.ToString();
             return info;
         }
     }

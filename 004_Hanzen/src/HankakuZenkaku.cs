@@ -29,9 +29,9 @@ namespace Hanzen {
                 File.Delete(binaryName);
             }
             try {
-                Stream s = File.OpenRead(TEMPORARY_BINARY);
+                using Stream s = File.OpenRead(TEMPORARY_BINARY);
                 int i;
-                Stream ss = File.OpenWrite(binaryName);
+                using Stream ss = File.OpenWrite(binaryName);
                 while(0 < (i = s.Read(buffer, 0, BLOCK_SIZE)))
                     ss.Write(buffer, 0, i);
                 s.Close();
@@ -99,8 +99,8 @@ namespace Hanzen {
                 File.Delete(TEMPORARY_BINARY);
             }
             try {
-                Stream  instream = File.OpenRead(fileName);
-                Stream  outstream = 
+                using Stream  instream = File.OpenRead(fileName);
+                using Stream  outstream = 
                            File.OpenWrite(TEMPORARY_BINARY);
                 read_value = instream.Read(buffer, 0, bufferSize);
                 for(int i = 0; i < read_value; i++) {
@@ -121,11 +121,13 @@ namespace Hanzen {
                         } else {
                             if(KANA_DAKUTEN == k) {
                                 // Steps back over the last kana and merges the mark only if that
-                                // kana can take it; otherwise the mark is dropped and the output
-                                // is restored.
+                                // kana came from the half-width kana before the mark and can take
+                                // it; otherwise the mark is dropped and the output is restored.
                                 hindmost -= ZENKAKU_SIZE;
-                                if(seion(0, os[hindmost], 
-                                            os[hindmost + 1])) {
+                                if(hindmost >= 0 && seion(0, os[hindmost], 
+                                            os[hindmost + 1]) &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1)) {
                                     os[hindmost] = 
                                        kana.dakuten(previous, 0);
                                     os[hindmost + 1] = 
@@ -136,8 +138,10 @@ namespace Hanzen {
                                 }
                             } else if(KANA_HANDAKUTEN == k) {
                                 hindmost -= ZENKAKU_SIZE;
-                                if(seion(HA_HI_HU_HE_HO, os[hindmost], 
-                                            os[hindmost + 1])) {
+                                if(hindmost >= 0 && seion(HA_HI_HU_HE_HO, os[hindmost], 
+                                            os[hindmost + 1]) &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1)) {
                                     os[hindmost] = 
                                         kana.handakuten(previous, 0);
                                     os[hindmost + 1] = 
@@ -159,7 +163,9 @@ namespace Hanzen {
                 outstream.Write(os, 0, hindmost);
                 instream.Close();
                 outstream.Close();
-                renameBinaryFile(binaryName);
+                if(!renameBinaryFile(binaryName)) {
+                    n = ERROR_CODE;
+                }
             } catch(IOException i_o_exception) {
                 Error.handler(i_o_exception.ToString());
                 Console.Error.WriteLine(fileName);

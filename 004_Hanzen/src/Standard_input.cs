@@ -16,8 +16,9 @@ namespace Hanzen {
         const string NEW_LINE = "\r\n";
 
         /// <summary>
-        /// Converts stdin line by line, writing CRLF after each; unlike the file path, a mark is
-        /// always merged into the preceding kana.
+        /// Converts stdin line by line, writing CRLF after each; a mark is merged into the
+        /// half-width kana just before it when that kana has a form with the mark, and dropped
+        /// otherwise.
         /// </summary>
         public int standard_input_output(bool whichTable) {
             bool     next         = false;
@@ -68,20 +69,28 @@ namespace Hanzen {
                             hindmost += ZENKAKU_SIZE;
                             previous = k;
                         } else if(KANA_DAKUTEN == k) {
-                                // A mark at the start of a line makes hindmost negative and the
-                                // write fails.
                                 hindmost   -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1) &&
+                                   0 != kana.dakuten(previous, 0)) {
                                 os[hindmost] = 
                                    kana.dakuten(previous, 0);
                                 os[hindmost + 1] = 
                                    kana.dakuten(previous, 1);
+                                }
                                 hindmost += ZENKAKU_SIZE;
                         } else if(KANA_HANDAKUTEN == k) {
                                 hindmost   -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1) &&
+                                   0 != kana.handakuten(previous, 0)) {
                                 os[hindmost] = 
                                     kana.handakuten(previous, 0);
                                 os[hindmost + 1] = 
                                     kana.handakuten(previous, 1);
+                                }
                                 hindmost += ZENKAKU_SIZE;
                         } else {
                                 ku = buffer[i];

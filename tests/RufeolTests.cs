@@ -36,6 +36,12 @@ namespace Tests
             run.Start("Rufeol", "-CRLF", "-u1", "text", "crlf.txt");
             Assert.Equal(Bytes("abcde\r\nghijk\r\n"), run.Read("r.txt"));
             Assert.Equal(Bytes("abcde\r\nghijk\r\n"), run.Read("crlf.txt"));
+
+            // A blank line's LF alone becomes CR LF, so the output outgrows the input.
+            run.Write("blank", Bytes("ab\n\ncd\n"));
+            run.Start("Rufeol", "-u1", "-r", "blank", "b.txt");
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(Bytes("a\r\n\r\nc\r\n"), run.Read("b.txt"));
         }
 
         [Fact]

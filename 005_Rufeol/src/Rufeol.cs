@@ -205,8 +205,7 @@ public string info()
        string s = messages;
 
        s += " | ";
-       // This throws if handler never caught an IOException.
-       s += i_o_exception.ToString();
+       s += i_o_exception?.ToString();
 
        return s;
        }
@@ -266,6 +265,10 @@ class Numbered
            decimal_number = System.Convert.ToInt32( s );
            }
        catch ( FormatException e )
+           {
+           Error.handler( e.ToString() );
+           }
+       catch ( OverflowException e )
            {
            Error.handler( e.ToString() );
            }
@@ -514,10 +517,11 @@ public RemoveFromLine( string f, int l, int u, Boolean c )
        if ( file_size >= 0 )
           {
           // The whole file is read in one pass. The buffer is sized to the file and cast to int,
-          // so the file must fit in an int. If fileSize failed, the buffers stay null.
+          // so the file must fit in an int; the output has room for every LF to become CR LF. If
+          // fileSize failed, the buffers stay null.
           bufferSize = (int) file_size;
           buffer = new byte[bufferSize];
-          os     = new byte[bufferSize];
+          os     = new byte[bufferSize * 2];
           }
        }// RemoveFromLine
 
@@ -602,9 +606,9 @@ public RemoveFromLine( string f, int l, int u, Boolean c )
               sink.Write( os, 0, k);
               sink.Close();
               source.Close();
-              // Its false result is not checked. A failed copy is only logged and does not change
-              // the return code.
-              renameBinaryFile( newName );
+              // A failed copy is logged and makes the return code an error.
+              if ( !renameBinaryFile( newName ) )
+                 returnCode = ERROR_CODE;
               }// try
      catch ( IOException error )
        {

@@ -236,8 +236,7 @@ for( int n = 0;
 
 /// <summary>
 /// Works on Shift_JIS (code page 932) bytes and decodes each field back to a string. Returns the
-/// number of fields stored and overwrites fieldCount with it, so a second call keeps at most that
-/// many fields.
+/// number of fields stored.
 /// </summary>
 public int smashed_to_pieces()
 {
@@ -264,8 +263,17 @@ for( int n = 0;
      n < length;
      n++ )
 {
-// Each byte is compared as a char, so a second byte of a double-byte character can equal the quote
-// or the separator and be treated as one.
+// A double-byte character is copied whole, so its second byte is never taken for the quote or the
+// separator.
+if( ( ( 0x81 <= buffer[ n ] && buffer[ n ] <= 0x9F ) || ( 0xE0 <= buffer[ n ] && buffer[ n ] <= 0xFC ) ) && n + 1 < length )
+{
+ if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; os[goInto++] = buffer[ n + 1 ]; }
+
+ n++;
+
+ continue;
+}
+
 cc = (char) buffer[ n ];
 
 if( quote )
@@ -352,9 +360,7 @@ for( int j = 0; j < goInto; ++j ) { om[j] = os[j]; }
 } // if
 
 
-fieldCount = from1;
-
-return fieldCount;
+return from1;
 
 } // smashed_to_pieces
 
@@ -379,14 +385,14 @@ int sp = 0;
 
 foreach( string amount in fields_list )
 {
+if( sp >= max ) { break; }
+
 shoesPolish = new StringBuilder();
 shoesPolish.Append( fields_list[sp] );
 shoesPolish.Append( bond );
 shoesPolish.Append( extra );
 
 fields_list[ sp++ ] = shoesPolish.ToString();
-
-if( sp >= max ) { break; }
 
 } // foreach
 
@@ -422,9 +428,9 @@ int str = 0;
 
 foreach( string berman in fields_list )
 {
+if( str >= max ) { break; }
 nippon.Append( fields_list[ str++ ] );
 nippon.Append( separator );
-if( str >= max ) { break; }
 } // foreach
 
 return nippon.ToString();

@@ -49,13 +49,13 @@ handler( messages );
 
 
 /// <summary>
-/// Throws NullReferenceException if handler has never caught an IOException.
+/// Joins the last message with the stored exception, if handler has caught one.
 /// </summary>
 public string info()
 {
 string msgInfo = messages;
 msgInfo += " | ";
-msgInfo += i_o_exception.ToString();
+msgInfo += i_o_exception?.ToString();
 
 return msgInfo;
 } // info

@@ -142,6 +142,13 @@ found = false;
 
 i_o_exception = problem;
 
+}
+
+catch( System.Exception )
+{
+// A file that may not be read, or a name that is no path, is passed over too.
+found = false;
+
 } // try
 
 return found;

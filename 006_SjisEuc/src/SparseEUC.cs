@@ -155,7 +155,7 @@ if( whichTable ) // Show which table SjisEuc uses.
 break; // for
 } 
 
-catch( System.IO.IOException problem )
+catch( System.Exception problem )
 {
 Error.handler( problem.ToString() );
 

@@ -417,7 +417,7 @@ return fields_list[ index ];
 
 
 /// <summary>
-/// Joins the fields, each followed by the separator, so the result always ends with one.
+/// Joins the fields, each followed by the separator, so a result with fields ends with one.
 /// </summary>
 public string unite()
 {

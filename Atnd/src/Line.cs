@@ -221,32 +221,32 @@ namespace Atnd
 
         public int checkBufferSize(bool stop)
         {
-            int BufferSize = BUFFER_SIZE_ERROR;
+            int size = BUFFER_SIZE_ERROR;
             if (bufferSize >= 0)
             {
-                   BufferSize = bufferSize;
+                   size = bufferSize;
             }
             else if (stop)
             {
                string message = string.Format ("checkBufferSize() error: {0:D}", bufferSize);
                throw new Exception (message);
             }
-            return BufferSize;
+            return size;
         }
 
         public int checkLineCount(bool stop)
         {
-            int LineCount = LINE_COUNT_ERROR;
+            int count = LINE_COUNT_ERROR;
             if (lineCount >= 0)
             {
-                   LineCount = lineCount;
+                   count = lineCount;
             }
             else if (stop)
             {
                 string message = string.Format ("checkLineCount() error: {0:D}", lineCount);
                 throw new Exception (message);
             }
-            return LineCount;
+            return count;
         }
 
         public int fieldCount()

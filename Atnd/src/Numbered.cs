@@ -20,7 +20,7 @@ namespace Atnd
         private int non_number_length;
         private int span;
         private int trimmed_sequence_length;
-        private string f, ft, pt, s, st;
+        private string head, subHead, trimmedHead, digits, subDigits;
 
         /// <summary>
         /// Counts leading ASCII digits; returns 0 for an empty string or one that starts with a
@@ -89,14 +89,15 @@ namespace Atnd
 
         /// <summary>
         /// Drops the last character of the head (the "-" in "-i90-") and looks for digits before
-        /// it. For "-i90-123": f = "-i90-", pt = "-i90", st = "90", ft = "-i".
+        /// it. For "-i90-123": head = "-i90-", trimmedHead = "-i90", subDigits = "90", subHead =
+        /// "-i".
         /// </summary>
         public bool trimmed_sequence()
         {
-             // Throws when f is empty, that is when the whole word was digits.
-             trimmed_sequence_length = f.Length - 1;
-             pt = f.Substring (0, trimmed_sequence_length);
-             int termination = this.trailingNumbers (pt);
+             // Throws when head is empty, that is when the whole word was digits.
+             trimmed_sequence_length = head.Length - 1;
+             trimmedHead = head.Substring (0, trimmed_sequence_length);
+             int termination = this.trailingNumbers (trimmedHead);
              // With no inner digits, the pair only forms when an explicit final was given; that
              // final then becomes the upper number and the old tail becomes the lower number.
              if (termination == 0)
@@ -107,9 +108,9 @@ namespace Atnd
                   }
                   else
                   {
-                       st = s;
-                       ft = f;
-                       s = final.ToString ();
+                       subDigits = digits;
+                       subHead = head;
+                       digits = final.ToString ();
                        trimmed = true;
                   }
                   
@@ -118,16 +119,16 @@ namespace Atnd
              {
                  span = termination;
                  non_number_length = trimmed_sequence_length - span;
-                 st = pt.Substring (non_number_length);
-                 ft = pt.Substring (0, non_number_length);
+                 subDigits = trimmedHead.Substring (non_number_length);
+                 subHead = trimmedHead.Substring (0, non_number_length);
                  trimmed = true;
              }
              return trimmed;
         }
 
         /// <summary>
-        /// s holds the trailing digits and f everything before them; final keeps the FINAL
-        /// sentinel, so trimmed_sequence cannot use the fallback path.
+        /// digits holds the trailing digits and head everything before them; final keeps the
+        /// FINAL sentinel, so trimmed_sequence cannot use the fallback path.
         /// </summary>
         public Numbered(string a)
         {
@@ -136,8 +137,8 @@ namespace Atnd
              a_length = a.Length;
              span = this.trailingNumbers (a);
              non_number_length = a_length - span;
-             s = a.Substring (non_number_length);
-             f = a.Substring (0, non_number_length);
+             digits = a.Substring (non_number_length);
+             head = a.Substring (0, non_number_length);
         }
 
         public Numbered(string a, int final)
@@ -147,25 +148,25 @@ namespace Atnd
              a_length = a.Length;
              span = this.trailingNumbers (a);
              non_number_length = a_length - span;
-             s = a.Substring (non_number_length);
-             f = a.Substring (0, non_number_length);
+             digits = a.Substring (non_number_length);
+             head = a.Substring (0, non_number_length);
         }
 
         /// <summary>
-        /// After a successful trim the head is ft, e.g. "-i" rather than "-i90-".
+        /// After a successful trim the head is subHead, e.g. "-i" rather than "-i90-".
         /// </summary>
         public string parameter()
         {
               if (trimmed)
               {
-                  return ft;
+                  return subHead;
               }
-              return f;
+              return head;
         }
 
         public int number()
         {
-             return sequence_to_integer (s);
+             return sequence_to_integer (digits);
         }
 
         /// <summary>
@@ -176,7 +177,7 @@ namespace Atnd
               int sub_number = NOT_CONVERTED;
               if (trimmed)
               {
-                  sub_number = sequence_to_integer (st);
+                  sub_number = sequence_to_integer (subDigits);
               }
               return sub_number;
         }

@@ -95,66 +95,61 @@ namespace Atnd
         static void Main(string[] args)
         {
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-            bool measure = false;
-            bool standard_input = false;
+            bool fieldCheck = false;
+            bool number = false;
             bool detection = false;
-            bool utf8 = false;
-            bool euc = false;
+            bool measure = false;
             // The newline value means no -s was given, and it selects the plain reading() path
             // below.
-            char m = '\n';
-            // Named ascii, but this is code page 932. It is the default file encoding.
-            Encoding ascii = Encoding.GetEncoding (932);
-            Encoding character = ascii;
+            char separator = '\n';
+            // Code page 932 is the default file encoding.
+            Encoding shiftJis = Encoding.GetEncoding (932);
+            Encoding character = shiftJis;
             Encoding euc_jp = Encoding.GetEncoding ("euc-jp");
             Encoding utf_8 = Encoding.UTF8;
             int before = 0;
             int after = 0;
-            int digit;
             int status = 0;
-            int p = 0;
-            int point = 0;
+            int tail = 0;
+            int lineCount = 0;
             int subnumber = 0;
 
             Guide guide;
             int first = 1;
             int line = 1;
-            int last = 1;
+            int windowLength = 1;
 
             int subPoint = 1;
             Numbered numbered;
             string aFileName = "";
             string label = "stdin";
             int length;
-            StandardInput a;
-            StandardInputLine b;
+            StandardInput standardInput;
+            StandardInputLine standardInputLine;
             Line aLine;
             RingBuffer aBuffer;
 
             foreach (string w in args) 
             {
 
-                  string w2 = w;
-
-                  switch (w2) {
+                  switch (w) {
                       case "-f": 
-                            measure = true;
+                            fieldCheck = true;
                             continue;
 
                       case "-e":
                             character = euc_jp;
                             continue;
 
-                      // -LF sets the measure flag that Line and StandardInputLine receive; the
-                      // "euc" name does not reflect this.
+                      // -LF sets the measure flag that Line and StandardInputLine receive.
                       case "-LF": 
-                            euc = true;
-                            last = 1;
+                            measure = true;
+                            windowLength = 1;
                             continue;
 
                       // -n turns on line numbering in the windowed modes.
                       case "-n": 
-                            standard_input = true;
+                            number = true;
                             continue;
 
                       case "-8":
@@ -163,14 +158,14 @@ namespace Atnd
 
                       case "-VC": 
                             guide = new Guide();
-                            digit = guide.versionGuide (1.03, true);
-                            System.Environment.Exit(digit);
+                            status = guide.versionGuide (1.03, true);
+                            System.Environment.Exit(status);
                             continue;
 
                       case "-V": 
                             guide = new Guide();
-                            digit = guide.versionGuide (1.03, false);
-                            System.Environment.Exit(digit);
+                            status = guide.versionGuide (1.03, false);
+                            System.Environment.Exit(status);
                             continue;
 
                   }
@@ -189,9 +184,8 @@ namespace Atnd
                               {
                                   after = 0;
                               }
-                              // last is the window length; a value over 1 selects the ring-buffer
-                              // path.
-                              last = before + 1 + after;
+                              // A window longer than 1 line selects the ring-buffer path.
+                              windowLength = before + 1 + after;
                               continue;
                          }
                          after = 0;
@@ -208,7 +202,7 @@ namespace Atnd
                               {
                                   before = 0;
                               }
-                              last = before + 1 + after;
+                              windowLength = before + 1 + after;
                               continue;
                          }
                          before = 0;
@@ -227,7 +221,7 @@ namespace Atnd
                               }
                               // -cN sets an equal number of lines before and after.
                               after = before;
-                              last = before + 1 + after;
+                              windowLength = before + 1 + after;
                               continue;
                          }
                          before = 0;
@@ -247,7 +241,7 @@ namespace Atnd
                                // -hN prints lines 1 to N as a window ending at line N. For -h8,
                                // before = 7.
                                before = line - 1;
-                               last = before + 1 + after;
+                               windowLength = before + 1 + after;
                                continue;
                           }
                           line = 1;
@@ -274,7 +268,7 @@ namespace Atnd
                                    {
                                          after = 0;
                                          line = first;
-                                         last = before + 1 + after;
+                                         windowLength = before + 1 + after;
                                          continue;
                                    }
                                    before = 0;
@@ -314,7 +308,7 @@ namespace Atnd
                        subPoint = w.IndexOf ("-s");
                        if (subPoint == 0)
                        {
-                                m = punctuation (w, 2);
+                                separator = punctuation (w, 2);
                        }
                        else
                        {
@@ -322,16 +316,16 @@ namespace Atnd
                                 if (subPoint == 0)
                                 {
                                       numbered = new Numbered (w);
-                                      p = numbered.number();
+                                      tail = numbered.number();
                                       if ("-t".CompareTo (numbered.parameter()) == 0)
                                       {
-                                           if (p == -1)
+                                           if (tail == -1)
                                            {
-                                                   p = 0;
+                                                   tail = 0;
                                            }
                                            continue;
                                       }
-                                      p = 0;
+                                      tail = 0;
                                 }
                                 aFileName = w;
                        }
@@ -341,26 +335,26 @@ namespace Atnd
               length = aFileName.Length;
               if (length == 0)
               {
-                  if (last > 1)
+                  if (windowLength > 1)
                   {
-                         a = new StandardInput(after, before, line, standard_input);
-                         detection = a.standard_input_output ();
+                         standardInput = new StandardInput(after, before, line, number);
+                         detection = standardInput.standard_input_output ();
                   }
                   else
                   {
-                        b = new StandardInputLine(line, euc);
-                        detection = b.standard_input_output(label);
+                        standardInputLine = new StandardInputLine(line, measure);
+                        detection = standardInputLine.standard_input_output(label);
                   }
                   status = (detection) ? 0 : 1;
                   System.Environment.Exit(status);
              }
-             aLine = new Line (character, aFileName, line, euc);
+             aLine = new Line (character, aFileName, line, measure);
              try
              {
                     // Both checks throw when the constructor could not read the file size, so a
                     // missing file stops the run here.
                     aLine.checkBufferSize(true); 
-                    point = aLine.checkLineCount(true);
+                    lineCount = aLine.checkLineCount(true);
              }
              catch (Exception e)
              {
@@ -368,34 +362,34 @@ namespace Atnd
                      System.Environment.Exit(1);
              }
             
-             // -tN shows the last N lines. point is the file's line count, and the window ends at
-             // that last line. For -t9 on a 100-line file: line = 100, before = 8.
-             if (p > 0)
+             // -tN shows the last N lines. lineCount is the file's line count, and the window ends
+             // at that last line. For -t9 on a 100-line file: line = 100, before = 8.
+             if (tail > 0)
              {
-                  line = point ;
-                  before = p - 1;
+                  line = lineCount ;
+                  before = tail - 1;
                   after = 0;
-                  last = before + 1 + after;
+                  windowLength = before + 1 + after;
              }
 
-             if (last > 1 || p > 0)
+             if (windowLength > 1 || tail > 0)
              {
-                        aBuffer = new RingBuffer (character, after, before, line, standard_input);
+                        aBuffer = new RingBuffer (character, after, before, line, number);
                         detection = aBuffer.reading (aFileName);
              }
-             else if (measure) 
+             else if (fieldCheck) 
              {
                       // counting returns false on every path, so this mode always exits with
                       // status 1.
-                      detection = aLine.counting(m);
+                      detection = aLine.counting(separator);
              }
-             else if (m == '\n')
+             else if (separator == '\n')
              {
                       detection = aLine.reading();
              }
              else 
              {
-                      detection = aLine.reading(m);
+                      detection = aLine.reading(separator);
              }
 
 

@@ -185,7 +185,7 @@ namespace Atnd
                 }
                 else 
                 {
-                   detection = (count > 0) ? true : false;
+                   detection = count > 0;
                 }
 
             }

@@ -11,16 +11,16 @@ class Program
    /// <summary>
    /// Printed by -V and -VC, and the value the program exits with is what versionGuide returns.
    /// </summary>
-   const double bugVersion = 1.01;
+   const double VERSION = 1.01;
 
    static void Main(string[] args)
       {
       bool carriageReturn   = false;
-      bool fileNameSpecified = true;
+      bool fileNameExpected = true;
       Guide guide = new Guide();
-      int bugid = 0;
+      int status = 0;
       int fullLevel = 1;
-      int headWill = -1;
+      int position = -1;
       int removal = 1;
       Numbered numbered;
       // Used when no file name is given. The first bare argument replaces it, and any later bare
@@ -45,22 +45,22 @@ class Program
 
               case "-VC":
               // Main exits here, so no conversion happens once a version flag is seen.
-              bugid = guide.versionGuide( bugVersion, true );
-              System.Environment.Exit( bugid );
+              status = guide.versionGuide( VERSION, true );
+              System.Environment.Exit( status );
               continue;
 
               case "-V":
-              bugid = guide.versionGuide( bugVersion, false );
-              System.Environment.Exit( bugid );
+              status = guide.versionGuide( VERSION, false );
+              System.Environment.Exit( status );
               continue;
 
               default:
               break;
               }
 
-          headWill = arg.IndexOf("-x");
+          position = arg.IndexOf("-x");
 
-          if ( headWill == 0 )
+          if ( position == 0 )
              {
              // Numbered splits off trailing digits: "-x2" gives parameter "-x" and number 2. "-x"
              // alone gives number -1, which is read as 1.
@@ -82,9 +82,9 @@ class Program
                fullLevel = 1;
              }
 
-          headWill = arg.IndexOf( "-w" );
+          position = arg.IndexOf( "-w" );
 
-          if ( headWill == 0 )
+          if ( position == 0 )
              {
              numbered = new Numbered( arg );
 
@@ -99,9 +99,9 @@ class Program
                 fullLevel = 1;
              }
 
-     headWill = arg.IndexOf( "-u" );
+     position = arg.IndexOf( "-u" );
 
-     if ( headWill == 0 )
+     if ( position == 0 )
         {
          numbered = new Numbered( arg );
 
@@ -117,20 +117,20 @@ class Program
              }
 
           // The first non-option argument is the input and every later one is the output.
-          if  (  fileNameSpecified )
+          if  (  fileNameExpected )
               {
-              from = (string) arg;
-              fileNameSpecified = false;
+              from = arg;
+              fileNameExpected = false;
               }
           else
               {
-              to = (string) arg;
+              to = arg;
               }
            }
 
       removeFromLine = new RemoveFromLine( from, fullLevel, removal, carriageReturn );
-      bugid = removeFromLine.reading( to );
-      System.Environment.Exit( bugid );
+      status = removeFromLine.reading( to );
+      System.Environment.Exit( status );
       }//  Main
 }// class Program
 
@@ -230,11 +230,11 @@ class Numbered
    int span;
    int trimmed_sequence_length;
 
-   string f;
-   string ft;
-   string pt;
-   string s;
-   string st;
+   string head;
+   string subHead;
+   string trimmedHead;
+   string digits;
+   string subDigits;
 
    /// <summary>
    /// Counts the digits at the start of full, stopping at the first non-digit.
@@ -302,10 +302,10 @@ class Numbered
    /// </summary>
    public bool trimmed_sequence()
        {
-       trimmed_sequence_length = f.Length - 1;
-       pt = f.Substring( 0, trimmed_sequence_length );
+       trimmed_sequence_length = head.Length - 1;
+       trimmedHead = head.Substring( 0, trimmed_sequence_length );
 
-       int k = trailingNumbers( pt );
+       int k = trailingNumbers( trimmedHead );
 
        if ( k == 0 )
           {
@@ -315,9 +315,9 @@ class Numbered
              }
           else
              {
-             st = s;
-             ft = f;
-             s  = final.ToString();
+             subDigits = digits;
+             subHead = head;
+             digits  = final.ToString();
              trimmed = true;
              }
           }
@@ -325,8 +325,8 @@ class Numbered
          {
          span = k;
          non_number_length = trimmed_sequence_length - span;
-         st = pt.Substring( non_number_length );
-         ft = pt.Substring( 0, non_number_length );
+         subDigits = trimmedHead.Substring( non_number_length );
+         subHead = trimmedHead.Substring( 0, non_number_length );
          trimmed = true;
          }
 
@@ -338,10 +338,10 @@ class Numbered
        a_length = a.Length;
        span     = trailingNumbers( a );
        non_number_length = a_length - span;
-       // s holds the trailing digits and f everything before them. For "-u3", s = "3" and f =
-       // "-u".
-       s = a.Substring( non_number_length );
-       f = a.Substring( 0, non_number_length );
+       // digits holds the trailing digits and head everything before them. For "-u3", digits = "3"
+       // and head = "-u".
+       digits = a.Substring( non_number_length );
+       head = a.Substring( 0, non_number_length );
        }
 
    public Numbered( string a, int final_1 )
@@ -350,18 +350,18 @@ class Numbered
        a_length  = a.Length;
        span      = trailingNumbers( a );
        non_number_length = a_length - span;
-       s = a.Substring( non_number_length );
-       f = a.Substring( 0, non_number_length );
+       digits = a.Substring( non_number_length );
+       head = a.Substring( 0, non_number_length );
        }
 
    public string parameter()
        {
-       return trimmed ? ft : f;
+       return trimmed ? subHead : head;
        }
 
    public int number()
        {
-       return sequence_to_integer( s );
+       return sequence_to_integer( digits );
        }
 
    public int subnumber()
@@ -370,7 +370,7 @@ class Numbered
 
        if ( trimmed )
          {
-         subnumber = sequence_to_integer( st );
+         subnumber = sequence_to_integer( subDigits );
          }
 
        return subnumber;
@@ -417,14 +417,14 @@ class RemoveFromLine
 
    private delegate int NewLine( int k );
 
-   private int eucEOL( int k )
+   private int lfEOL( int k )
        {
        // LF-only line end.
        os[k++] = 0x0A;
        return k;
        }
 
-   private int sjisEOL( int k )
+   private int crlfEOL( int k )
        {
        // CRLF line end.
        os[k++] = 0x0D;
@@ -528,18 +528,18 @@ public RemoveFromLine( string f, int l, int u, Boolean c )
    public int reading( string newName )
        {
        bool newline      = false;
-       byte temporary;
+       byte current;
        byte front;
 
        int k             = 0;
        int returnCode    = 0;
-       int wordSpace     = 0;
+       int lineFeeds     = 0;
 
        // Picks the line-end writer once, so the loop needs no per-line test.
-       NewLine newLine = new NewLine( eucEOL );
+       NewLine newLine = new NewLine( lfEOL );
 
        if ( carriageReturn )
-          newLine = new NewLine( sjisEOL );
+          newLine = new NewLine( crlfEOL );
 
        // One extra slot makes the front lag by exactly unnecessary bytes. With -u3, the line
        // "abcdef\n" is written as "abc" plus a line end.
@@ -563,24 +563,24 @@ public RemoveFromLine( string f, int l, int u, Boolean c )
 
          for ( int i = 0; i < size; ++i )
                  {
-                 temporary = buffer[i];
+                 current = buffer[i];
 
                  // Only LF is counted, so a CR before it is treated as an ordinary byte and counts
                  // toward the bytes removed.
-                 if ( temporary == 0x0A ) /* LF */
+                 if ( current == 0x0A ) /* LF */
                     {
-                    ++ wordSpace;
+                    ++ lineFeeds;
                     // While fewer than fullLevel LFs have been seen, the LF goes through the ring
                     // like any other byte and is written unless it is still in the ring when the
                     // line ends.
-                    if ( wordSpace >= fullLevel)
+                    if ( lineFeeds >= fullLevel)
                            newline = true;
                     }
 
                  // The oldest byte is dropped before the new one is added, so the ring length
                  // stays ring_count.
                  ring.Dequeue();
-                 ring.Enqueue( temporary );
+                 ring.Enqueue( current );
 
                  if ( newline )
                     {
@@ -589,7 +589,7 @@ public RemoveFromLine( string f, int l, int u, Boolean c )
                     k = newLine( k );
                     prepareRing();
                     // The LF count starts over at each line end that is written.
-                    wordSpace = 0;
+                    lineFeeds = 0;
                     newline   = false;
                     }
                  else

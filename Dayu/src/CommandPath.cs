@@ -47,17 +47,16 @@ public string pathName(string p){
 const  char   C = '\\';
 const  char   C_BND  =  ';';
 
-  string  p_ = p;
-  string  p1;
-  Dividing  b = new Dividing(line,C_BND);
+  string  candidate;
+  Dividing  divider = new Dividing(line,C_BND);
 
   // Each field becomes "entry\p", and the returned count bounds the search.
-  fieldCount = b.fieldsList(p_,C);
+  fieldCount = divider.fieldsList(p,C);
 
   for(int i = 0; i<fieldCount; i++){
-    p1 = b.field(i);
-    if(openClose(p1)){
-      return p1;
+    candidate = divider.field(i);
+    if(openClose(candidate)){
+      return candidate;
       }// end if
     }// end for
 

@@ -41,7 +41,7 @@ string[] fields_list;
     }// end for
     return bits_tray.ToString();
   }// end method
-//----- class constructor(8) -----
+//----- class constructors -----
 public Dividing(string l,char s){
   fieldCount = FIELD_COUNT;
   fields_list = new string[fieldCount];
@@ -60,7 +60,6 @@ public Dividing(string l,char s){
     selected[i+1] = ((c == SET ? true : false) );
   }// end for
   }// end constructor
-//--------- class constructor(8) end
 
 public Dividing(string l,char s,bool r){
   fieldCount = FIELD_COUNT;

@@ -83,7 +83,7 @@ bool        kanji_flag = false;
 byte        kana_character;
 Encoding    shiftJis = Encoding.GetEncoding("shift_jis");
 byte[]  s = shiftJis.GetBytes(line);
-byte[]  kanji = new byte[4];
+byte[]  kanji = new byte[DOUBLE_KANJI];
 int         code = 0;
 int         leading_byte = 0;
 int         num_bytes = shiftJis.GetByteCount(line);
@@ -132,7 +132,7 @@ binaryName = assembly_directory
       return binaryName;
       }// end method
 
-//- - - - - - - - - - - - - - - method 2 - - beginning
+//- - - - - - - - - - - - - - - editRecord - - beginning
 public bool editRecord(string normal,string substitute,string binaryName,bool whichTable){
 // The 1st pattern
 // one group of strings like "2C" "08"
@@ -144,36 +144,36 @@ int normalCode;
 int substituteCode;
 int recordCode;
 int i;
-string restrainedCode_;
-string commandPath_;
-string[] f = new string[4] {"","","",""};
-SparseSJIS s;
+string tableFile;
+string pathCandidate;
+string[] candidates = new string[4] {"","","",""};
+SparseSJIS table;
 
 Stream inFile;
 Stream outFile;
 
 commandPath = new CommandPath();
-commandPath_ = commandPath.pathName(MS932_SJIS_BIN);
-restrainedCode_ = C_MS932_SJIS_BIN;
+pathCandidate = commandPath.pathName(MS932_SJIS_BIN);
+tableFile = C_MS932_SJIS_BIN;
 // prepare the way to get from ASCII sequence to SJIS sequence
-s = new SparseSJIS();
+table = new SparseSJIS();
 
 // The table is loaded before the edit, so substitute bytes come from the file as it stood before
 // this run.
-if(!s.setting(whichTable)){
+if(!table.setting(whichTable)){
   Console.Error.WriteLine("s->setting(whichTable)");
   return false;
 }// end if
 
-f[0] = C_MS932_SJIS_BIN;
-f[1] = MS932_SJIS_BIN;
-f[2] = commandPath_;
-f[3] = locateBinaryAssembly();
+candidates[0] = C_MS932_SJIS_BIN;
+candidates[1] = MS932_SJIS_BIN;
+candidates[2] = pathCandidate;
+candidates[3] = locateBinaryAssembly();
 
 for(i=0; i<=3; i++){
   try{
-  inFile = File.OpenRead(f[i]);
-  restrainedCode_ = f[i];
+  inFile = File.OpenRead(candidates[i]);
+  tableFile = candidates[i];
   inFile.Close();
   }catch(Exception e){
     Error.handler(e.ToString());
@@ -201,7 +201,7 @@ if(File.Exists(TEMPORARY_BINARY))File.Delete(TEMPORARY_BINARY);
 // restrain MS932.bin to create "binary.tmp" until the un-specified records are processed
 // the previous statement means what is from normal to null after the substitute input.
 
-inFile = File.OpenRead(restrainedCode_);
+inFile = File.OpenRead(tableFile);
 outFile = File.OpenWrite(TEMPORARY_BINARY);
 
 // Record order and the four-byte size must match the layout that SparseSJIS.setting reads.
@@ -219,8 +219,8 @@ for(i=1; i<=RECORD_COUNT; i++){
   outByte[1] = inByte[1];
   if(recordCode == normalCode){
 // substitute the "0x08" for "0x2c"
-    outByte[2] = s.working(substituteCode,0);
-    outByte[3] = s.working(substituteCode,1);
+    outByte[2] = table.working(substituteCode,0);
+    outByte[3] = table.working(substituteCode,1);
   }else{
     outByte[2] = inByte[2];
     outByte[3] = inByte[3];
@@ -235,10 +235,10 @@ outFile.Close();
 return renameBinaryFile(binaryName);
 }//- - - - - - - - - - - The 1st pattern - - end
 
-//- - - - - - - - - - - - - - - method 3 - - beginning
+//- - - - - - - - - - - - - - - editManyRecords - - beginning
 public bool editManyRecords(string text,string binaryName,bool whichTable){
 bool stat = true;
-bool equalSign = false;
+bool matched = false;
 // The 2nd pattern
 // many groups of strings like "Kakutei" "Katei"
 // one group of strings like "D4" "B9"
@@ -253,19 +253,19 @@ string line;
 string name;
 string normal;
 string substitute;
-string restrainedCode_;
-string commandPath_;
-string[] f = new string[4] {"","","",""};
+string tableFile;
+string pathCandidate;
+string[] candidates = new string[4] {"","","",""};
 StreamReader records;
-SparseSJIS s;
+SparseSJIS table;
 
 Stream inFile;
 Stream outFile;
 
 // ------------------------------
 commandPath = new CommandPath();
-commandPath_ = commandPath.pathName(MS932_SJIS_BIN);
-restrainedCode_ = C_MS932_SJIS_BIN;
+pathCandidate = commandPath.pathName(MS932_SJIS_BIN);
+tableFile = C_MS932_SJIS_BIN;
 
 try{
 // for only once get the data from the instance of StreamReader
@@ -291,21 +291,21 @@ for(i=0;i<DATA_ARRAY_LIMIT;i++){
 records.Close();
 
 // prepare the way to get from ASCII sequence to SJIS sequence
-s = new SparseSJIS();
-if(!s.setting(whichTable)){
+table = new SparseSJIS();
+if(!table.setting(whichTable)){
   Console.Error.WriteLine("s->setting(whichTable)");
   return false;
 }// end if
 
-f[0] = C_MS932_SJIS_BIN;
-f[1] = MS932_SJIS_BIN;
-f[2] = commandPath_;
-f[3] = locateBinaryAssembly();
+candidates[0] = C_MS932_SJIS_BIN;
+candidates[1] = MS932_SJIS_BIN;
+candidates[2] = pathCandidate;
+candidates[3] = locateBinaryAssembly();
 
 for(i=0; i<=3; i++){
   try{
-    inFile = File.OpenRead(f[i]);
-    restrainedCode_ = f[i];
+    inFile = File.OpenRead(candidates[i]);
+    tableFile = candidates[i];
     inFile.Close();
   }catch(Exception e){
     Error.handler(e.ToString());
@@ -322,8 +322,8 @@ for(i=0; i<=3; i++){
 if(File.Exists(TEMPORARY_BINARY))File.Delete(TEMPORARY_BINARY);
 
 // restrain MS932.bin to ASCII all coding scheme
-// edit restrainedCode_ to CS which transform by path restrainedCode_ to substituted CS
-inFile = File.OpenRead(restrainedCode_);
+// edit tableFile to CS which transform by path tableFile to substituted CS
+inFile = File.OpenRead(tableFile);
 outFile = File.OpenWrite(TEMPORARY_BINARY);
 
 for(i=1; i<=RECORD_COUNT; i++){
@@ -346,23 +346,23 @@ for(i=1; i<=RECORD_COUNT; i++){
     if(normalCode == kanjiCode(name)){
       name = data[k].substituteCharacter();
       substituteCode = kanjiCode(name);
-      equalSign = true;
+      matched = true;
       data[k].sure();
       break;
       }
       // A false from an earlier pair is cleared again only by a later match.
-      equalSign = false;
+      matched = false;
     }else{
-        equalSign = false;
+        matched = false;
     }// end if i
     }// end for
 
   // A matched record takes its substitute bytes from the table loaded before the edit, so chained
   // pairs do not compound.
-  if(equalSign){
+  if(matched){
 // substitute the "0x08" for "0x2c"
-      outByte[2] = s.working(substituteCode,0);
-      outByte[3] = s.working(substituteCode,1);
+      outByte[2] = table.working(substituteCode,0);
+      outByte[3] = table.working(substituteCode,1);
     }else{
       outByte[2] = inByte[2];
       outByte[3] = inByte[3];
@@ -378,7 +378,7 @@ outFile.Close();
 
 // rename "outFile(binary.tmp)" to "binaryName"
 stat = renameBinaryFile(binaryName);
-// edit restrainedCode_ to CS
+// edit tableFile to CS
 
 }catch(IOException e){
 // an issue related to the file system on a computer
@@ -388,7 +388,7 @@ stat = renameBinaryFile(binaryName);
 }// end try
 
 return stat;
-}// end method 3
+}// end method
 //- - - - - - - - - - - The 2nd pattern - - end
 
 }// end class

@@ -10,19 +10,19 @@ namespace  Dayu{
 System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 int     error_check = 0;
 bool    carriage_return = true;
-bool    more = true;
+bool    documentExpected = true;
 bool    setFile = false;
-bool    then = false;
+bool    editOnly = false;
 bool    whichTable = false;
-Editing        t = new Editing();
-Guide          g = new Guide();
+Editing        editing = new Editing();
+Guide          guide = new Guide();
 string          destination = "Dayu.txt";
 string          document = "";
 // Default pair used when no -k/-m or -a/-e switch is given.
 string          record_symbol = "⑳";
-string          restrainedCode;
+string          binaryName;
 string          setFileName = "";
-string          source = "";
+string          prefix = "";
 string          transfer_symbol = "廿";
 
 // With no arguments, the tool works as a pipe filter and exits before any table editing.
@@ -33,7 +33,7 @@ if(args.Length == 0){
 }//===================================================
 
 // Name passed to the editors as the file into which the edited table is written.
-restrainedCode = "MS932~Shift_JIS.bin";
+binaryName = "MS932~Shift_JIS.bin";
 
 foreach(string tag in args){
   switch(tag){
@@ -47,14 +47,14 @@ foreach(string tag in args){
     setFile = true;
     break;
   case "-r-":
-    then = true;
+    editOnly = true;
     break;
   case "-VC":
-    error_check = g.versionGuide(1.01,true);
+    error_check = guide.versionGuide(1.01,true);
     Environment.Exit(error_check);
     break;
   case "-V":
-    error_check = g.versionGuide(1.01,false);
+    error_check = guide.versionGuide(1.01,false);
     Environment.Exit(error_check);
     break;
   case "-w":
@@ -62,8 +62,8 @@ foreach(string tag in args){
     break;
   default:
     // A word of two characters or fewer is no switch with its character.
-    source = (tag.Length > 2) ? tag.Substring(0,2) : "";
-    switch(source){
+    prefix = (tag.Length > 2) ? tag.Substring(0,2) : "";
+    switch(prefix){
     case "-a":
     case "-e":
     case "-s":
@@ -82,9 +82,9 @@ foreach(string tag in args){
       if(setFile){
         setFileName = tag;
         setFile = false;
-      }else{ if(more){
+      }else{ if(documentExpected){
         document =  tag;
-        more = false;
+        documentExpected = false;
       }else{
         // Every bare argument after the document overwrites the destination, so the last one wins.
         destination = tag;
@@ -99,28 +99,28 @@ foreach(string tag in args){
 // Without -f a single pair is edited; with -f the rules file supplies many pairs.
 if(setFileName.Length == 0){
 // the default file for rules on single edit
-error_check = t.editRecord(record_symbol.Substring(0,1),
-  transfer_symbol.Substring(0,1),restrainedCode,whichTable) ? 0 : 1;
+error_check = editing.editRecord(record_symbol.Substring(0,1),
+  transfer_symbol.Substring(0,1),binaryName,whichTable) ? 0 : 1;
 
 // use a file name what programmer records a pair of characters
 if(document.Length == 0)document = "sortkCxx.txt";
 }else{
-error_check = t.editManyRecords(setFileName,restrainedCode,whichTable) ? 0 : 1;
+error_check = editing.editManyRecords(setFileName,binaryName,whichTable) ? 0 : 1;
 
 // use a text file contained by command line
 if(document.Length == 0)document = setFileName;
 }// end if
 
 // -r- stops after editing the table, without reading a document.
-if(then){
+if(editOnly){
   Environment.Exit(error_check);
 }else{
   // The table location is not printed a second time during conversion.
   whichTable = false;
 }// end if
 
-Regulate _regulate = new Regulate(document,carriage_return,whichTable);
-error_check = _regulate.reading(destination) ? 0 : 1;
+Regulate regulate = new Regulate(document,carriage_return,whichTable);
+error_check = regulate.reading(destination) ? 0 : 1;
 Environment.Exit(error_check);
 }// end method Main
 //=====================================================

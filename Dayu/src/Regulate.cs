@@ -48,18 +48,18 @@ int         byte_count;
 int         i;
 string      line;
 
-SparseSJIS s;
+SparseSJIS table;
 
 Stream        binaryOut;
-StreamReader  setOfRecords;
+StreamReader  reader;
 
 // The same encoding must read the document and split it into bytes, so the byte offsets line up
 // with the table.
 shiftJis = Encoding.GetEncoding("Shift-Jis");
 
 // prepare the way to get from ASCII sequence to SJIS sequence
-s = new SparseSJIS();
-if(!s.setting(whichTable)){
+table = new SparseSJIS();
+if(!table.setting(whichTable)){
   Console.Error.WriteLine("s->setting(whichTable)");
   // The output file is left untouched when the table cannot be loaded.
   return false;
@@ -72,11 +72,11 @@ if(File.Exists(binaryName))File.Delete(binaryName);
 try{
   // Any existing file was deleted first, so OpenWrite starts with an empty file.
   binaryOut = File.OpenWrite(binaryName);
-  setOfRecords
+  reader
     = new StreamReader(documentName,shiftJis);
 
 while(true){
-  line = setOfRecords.ReadLine();
+  line = reader.ReadLine();
   if(line == null)break;
 
   id_bytes
@@ -92,8 +92,8 @@ for(i=0;i<byte_count;i++){
     kanji[0] = kanji_1st;
     kanji[1] = id_bytes[i];
     // Both output bytes come from the record indexed by lead byte * 256 + trail byte.
-    out_bytes[0] = s.working(inverted(kanji),0);
-    out_bytes[1] = s.working(inverted(kanji),1);
+    out_bytes[0] = table.working(inverted(kanji),0);
+    out_bytes[1] = table.working(inverted(kanji),1);
     binaryOut.Write(out_bytes,0,KANJI_SIZE);
     kanji_flag = false;
     continue;
@@ -124,7 +124,7 @@ if((0x81 <= kana_character) && (kana_character <= 0xFC)){
 // with only one byte. The other is for the Kanji system of writing.
   if((KANA_KUTEN <= kana_character) && (kana_character <= KANA_HANDAKUTEN)){
 // apply for Katakana(one-byte code)
-    out_bytes[0] = s.working(kana_character,0);
+    out_bytes[0] = table.working(kana_character,0);
     // Only one byte is written, so the second slot is just cleared.
     out_bytes[1] = 0x00;
     binaryOut.Write(out_bytes,0,KATAKANA_SIZE);
@@ -137,7 +137,7 @@ if((0x81 <= kana_character) && (kana_character <= 0xFC)){
   }// end if if
 }else{
 // apply for not only ASCII but also Katakana
-  out_bytes[0] = s.working(kana_character,0);
+  out_bytes[0] = table.working(kana_character,0);
   out_bytes[1] = 0x00;
   binaryOut.Write(out_bytes,0,KATAKANA_SIZE);
   kanji_flag = false;
@@ -158,7 +158,7 @@ if((0x81 <= kana_character) && (kana_character <= 0xFC)){
   }// end while
   // On an exception these Close calls are skipped and the streams stay open.
   binaryOut.Close();
-  setOfRecords.Close();
+  reader.Close();
 }catch(IOException e){
 // an issue related to the file system on a computer
   Console.Error.WriteLine(documentName);

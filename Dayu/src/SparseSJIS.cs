@@ -64,7 +64,7 @@ binaryName = assembly_directory
 // each instance in this array is byte.
       try{
     // Index 0xFC4B gives 64587 * 3 = 193761, the start of the last record in a 193764-byte array.
-    int     a = index * 3  + place;
+    int     a = index * SJIS_KANJI_SIZE_1  + place;
         sparse[a] = c;
       }catch(IndexOutOfRangeException e){
         Error.handler(e.ToString());
@@ -76,30 +76,30 @@ binaryName = assembly_directory
 /// fail.
 /// </summary>
 public bool setting(bool whichTable){
-byte[]    kanji = new byte[4];
+byte[]    kanji = new byte[DOUBLE_KANJI];
 CommandPath commandPath;
 int     i;
-string  restrainedCode_;
-string  commandPath_;
-string[] f = new string[4] {"","","",""};
+string  tableFile;
+string  pathCandidate;
+string[] candidates = new string[4] {"","","",""};
 
-f[0] = C_MS932_SJIS_BIN;
-f[1] = MS932_SJIS_BIN;
+candidates[0] = C_MS932_SJIS_BIN;
+candidates[1] = MS932_SJIS_BIN;
 commandPath = new CommandPath();
-commandPath_ = commandPath.pathName(MS932_SJIS_BIN);
-f[2] = commandPath_;
-f[3] = locateBinaryAssembly();
-restrainedCode_ = C_MS932_SJIS_BIN;
+pathCandidate = commandPath.pathName(MS932_SJIS_BIN);
+candidates[2] = pathCandidate;
+candidates[3] = locateBinaryAssembly();
+tableFile = C_MS932_SJIS_BIN;
 
 // use array and
 // choose the first enable one like &&
 for(i=0;i<=3;i++){
 try{
-  Stream t = File.OpenRead(f[i]);
-  restrainedCode_ = f[i];
+  Stream t = File.OpenRead(candidates[i]);
+  tableFile = candidates[i];
   t.Close();
   if(whichTable){
-    Console.WriteLine(restrainedCode_ + " is primarily accessible to Dayu.");
+    Console.WriteLine(tableFile + " is primarily accessible to Dayu.");
     }
 
   }catch(Exception e){
@@ -117,7 +117,7 @@ try{
 }// end for
 
 // Reads the candidate that opened.
-Stream s = File.OpenRead(restrainedCode_);
+Stream s = File.OpenRead(tableFile);
 
 for(i=1;i <= RECORD_COUNT; i++){
 // since MS932.tbl or MS-932-Shift-JIS.tbl indicates this program
@@ -128,7 +128,7 @@ for(i=1;i <= RECORD_COUNT; i++){
     // Records before index 0x9F are single-byte codes keyed by their first byte, with one
     // substitute byte.
     if(i < FIRST_KANJI){
-      int    kanji1st = (int)kanji[0];
+      int    kanji1st = kanji[0];
         populated(kanji1st,0,kanji[2]);
     }else{
     // Later records are keyed by two bytes, each with two substitute bytes.

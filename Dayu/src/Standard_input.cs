@@ -46,15 +46,15 @@ public int standard_input_output(bool whichTable){
   int out_line;
   Stream stdOut;
   string line;
-  SparseSJIS s;
+  SparseSJIS table;
 
 // GetBytes and GetByteCount must use the same encoding so byte_count matches id_bytes.Length.
 shiftJis = Encoding.GetEncoding("shift_jis");
 stdOut = Console.OpenStandardOutput();
-s = new SparseSJIS();
+table = new SparseSJIS();
 // The table must load before any line is read; otherwise nothing is written and the exit code is
 // 1.
-if(!s.setting(whichTable)){
+if(!table.setting(whichTable)){
   Console.Error.WriteLine("s->setting(whichTable)");
   return ERROR_CODE;
 }//====
@@ -83,10 +83,10 @@ while(true){
 
 // substitute the legacy code for the normal code which was set by a programmer
   // first byte
-    out_bytes[out_byte_count]       = s.working(inverted(kanji),0);
+    out_bytes[out_byte_count]       = table.working(inverted(kanji),0);
   // second byte
     out_bytes[out_byte_count + KATAKANA_SIZE]
-    = s.working(inverted(kanji),1);
+    = table.working(inverted(kanji),1);
 
     // A double-byte character writes two table bytes, both taken from the same three-byte record.
     out_byte_count += KANJI_SIZE;
@@ -120,7 +120,7 @@ if((0x81 <= kana_character) && (kana_character <= 0xFC)){
 // with only one byte. The other is for the Kanji system of writing.
   if((KANA_KUTEN <= kana_character) && (kana_character <= KANA_HANDAKUTEN)){
 // apply for Katakana(one-byte code)
-    out_bytes[out_byte_count] = s.working(kana_character,0);
+    out_bytes[out_byte_count] = table.working(kana_character,0);
     // Half-width katakana (0xA1 to 0xDF) are one byte, so they are mapped one for one and no pair
     // is pending.
     out_byte_count++;
@@ -135,7 +135,7 @@ if((0x81 <= kana_character) && (kana_character <= 0xFC)){
   }// end if
 }else{
 // apply for not only ASCII but also Katakana
-  out_bytes[out_byte_count] = s.working(kana_character,0);
+  out_bytes[out_byte_count] = table.working(kana_character,0);
   // Any other single byte is mapped through its own record's first slot.
   out_byte_count++;
   kanji_flag = false;

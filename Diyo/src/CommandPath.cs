@@ -54,17 +54,16 @@ namespace Diyo {
          * method pathName                                              *
          * ------------------------------------------------------------ */ 
         public string pathName (string p) {
-            string    path           = p,
-                      candidate;
+            string    candidate;
 
             // Splits Path on semicolons; quoted directories keep their semicolons.
-            Dividing  gorinooshigoro = new Dividing(line,
+            Dividing  divider = new Dividing(line,
                                                    ';');
 
             // Appends a backslash and p to every directory field.
-            fieldCount               = gorinooshigoro.fieldsList(path,'\\');
+            fieldCount               = divider.fieldsList(p,'\\');
             for (int i=0; i<fieldCount; i++) {
-                candidate = gorinooshigoro.field(i);
+                candidate = divider.field(i);
                 if (openClose(candidate)) {
                     return candidate;
                 }

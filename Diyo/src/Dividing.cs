@@ -175,8 +175,8 @@ namespace Diyo {
         public int smashed_to_pieces() {
             bool             opquote    = false; /* Open quote ? */
             Encoding         sjis       = Encoding.GetEncoding(932);
-            int              xi         = 1,     /* cross index  */
-                             trunkBreadthCount      = 0,     /* flesh-count  */
+            int              fieldNumber = 1,    /* field number */
+                             byteCount  = 0,     /* field bytes  */
                              flIndex    = 0,     /* field index  */
                              length;
             
@@ -189,9 +189,9 @@ namespace Diyo {
                     // A double-byte character is copied whole, so its second byte is never taken
                     // for the quote or the separator.
                     if (((0x81<=buffer[j] && buffer[j]<=0x9F) || (0xE0<=buffer[j] && buffer[j]<=0xFC)) && j+1<length) {
-                        if (selected[xi]) {
-                            os[trunkBreadthCount++] = buffer[j];
-                            os[trunkBreadthCount++] = buffer[j+1];
+                        if (selected[fieldNumber]) {
+                            os[byteCount++] = buffer[j];
+                            os[byteCount++] = buffer[j+1];
                         }
                         j++;
                         continue;
@@ -201,15 +201,15 @@ namespace Diyo {
                         if (word == QUOTE) {
                             /* Closing word */
                             opquote              =  false;
-                            if(selected[xi])
-                                os[trunkBreadthCount++]   = buffer[j];
+                            if(selected[fieldNumber])
+                                os[byteCount++]   = buffer[j];
                         } else {
                             if(word != separator) {
-                                if (selected[xi])
-                                    os[trunkBreadthCount++] = buffer[j];
+                                if (selected[fieldNumber])
+                                    os[byteCount++] = buffer[j];
                             } else {
-                                if (!removeSeparators && selected[xi])
-                                    os[trunkBreadthCount++] = buffer[j];
+                                if (!removeSeparators && selected[fieldNumber])
+                                    os[byteCount++] = buffer[j];
                             }
                         }
                     } else {
@@ -217,25 +217,25 @@ namespace Diyo {
                             /* Opening word */
                             opquote             =  true;
                             // Quote characters are kept in the field text.
-                            if(selected[xi])
-                                os[trunkBreadthCount++]  = buffer[j];
+                            if(selected[fieldNumber])
+                                os[byteCount++]  = buffer[j];
                         } else {
                             if (word == separator) {
-                                if (selected[xi]) {
-                                    om                  =  new byte[trunkBreadthCount];
-                                    for (int k=0;k<trunkBreadthCount;k++) {
+                                if (selected[fieldNumber]) {
+                                    om                  =  new byte[byteCount];
+                                    for (int k=0;k<byteCount;k++) {
                                         om[k]           =  os[k];
                                     }
                                     // An empty field between two separators is stored as an empty
                                     // string.
                                     fields_list[flIndex++] = sjis.GetString(om);
                                 }
-                                // Unselected fields are skipped but still advance xi.
-                                trunkBreadthCount      =  0;
-                                if (++xi>fieldCount) break;
+                                // Unselected fields are skipped but still advance fieldNumber.
+                                byteCount      =  0;
+                                if (++fieldNumber>fieldCount) break;
                             } else {
-                                if (selected[xi])
-                                    os[trunkBreadthCount++]  = buffer[j];
+                                if (selected[fieldNumber])
+                                    os[byteCount++]  = buffer[j];
                             } /* word */
                         } /* word */
                     }
@@ -243,9 +243,9 @@ namespace Diyo {
             }
             // A final field is stored only if it holds at least one byte, so a trailing separator
             // adds no empty field.
-            if (trunkBreadthCount > 0 && selected[xi]) {
-                om = new byte[trunkBreadthCount];
-                for (int k=0;k<trunkBreadthCount;k++) {
+            if (byteCount > 0 && selected[fieldNumber]) {
+                om = new byte[byteCount];
+                for (int k=0;k<byteCount;k++) {
                     om[k]              =  os[k];
                 }
                 fields_list[flIndex++] = sjis.GetString(om);
@@ -261,15 +261,15 @@ namespace Diyo {
         /// </summary>
         public int fieldsList(string extra, char bond) {
             int    fieldCount     = smashed_to_pieces();
-            StringBuilder theFirst= new StringBuilder();
-            int          direction = 0;
-            foreach(string theFleshes in fields_list) {
-                if (direction >= fieldCount) break;
-                theFirst    =  new StringBuilder();
-                theFirst.Append(fields_list[direction]);
-                theFirst.Append(bond);
-                theFirst.Append(extra);  
-                fields_list[direction++]    =  theFirst.ToString();
+            StringBuilder joined   = new StringBuilder();
+            int          index = 0;
+            foreach(string field in fields_list) {
+                if (index >= fieldCount) break;
+                joined    =  new StringBuilder();
+                joined.Append(fields_list[index]);
+                joined.Append(bond);
+                joined.Append(extra);  
+                fields_list[index++]    =  joined.ToString();
             }
             return fieldCount;
         }
@@ -285,10 +285,10 @@ namespace Diyo {
         public  string unite() {
             int               fieldCount  =   smashed_to_pieces();
             StringBuilder     united      =   new StringBuilder();
-            int               direction   =   0;
-            foreach(string theFleshes in fields_list) {
-                if (direction>=fieldCount) break;
-                united.Append(fields_list[direction++]);
+            int               index   =   0;
+            foreach(string field in fields_list) {
+                if (index>=fieldCount) break;
+                united.Append(fields_list[index++]);
                 united.Append(separator);
             }
             return united.ToString();

@@ -36,8 +36,8 @@ namespace Diyo {
          * private methods                                                  *
          *------------------------------------------------------------------*/
         private bool renameBinaryFile(string binaryName) {
-            // PLEASE_CHECK is true, so the result is true unless an IOException is caught.
-            bool result  = PLEASE_CHECK;
+            // The result is true unless an IOException is caught.
+            bool result  = true;
             byte[] block = new byte[BLOCK_SIZE];
             // The output is deleted first because OpenWrite does not truncate, and a longer old
             // file would keep stale bytes at its end.
@@ -81,21 +81,19 @@ namespace Diyo {
         /// </summary>
         private int kanjiCode(string line) {
             bool    twoByte      = false;
-            Encoding  theEncoding  = Encoding.GetEncoding(932);
-            byte[]    preliminary  = theEncoding.GetBytes(line);
-            byte[]    pair;
+            Encoding  sjis         = Encoding.GetEncoding(932);
+            byte[]    bytes        = sjis.GetBytes(line);
             int       j      =   0,
                       b      =   0,
                       result =   0,
-                      length =   theEncoding.GetByteCount(line);
-            byte[]    pairBuffer = new byte[DOUBLE_KANJI];
+                      length =   sjis.GetByteCount(line);
+            byte[]    pair = new byte[DOUBLE_KANJI];
 
-            pair  =   pairBuffer;
             for(int i=0; i<length; i++) {
-                b = preliminary[i];
+                b = bytes[i];
                 if (twoByte) {
-                    pair[0]  =   preliminary[j];
-                    pair[1]  =   preliminary[i];
+                    pair[0]  =   bytes[j];
+                    pair[1]  =   bytes[i];
                     result   =   inverted(pair);
                     break;
                 } else if (129 <= b && b<=252) {
@@ -108,7 +106,7 @@ namespace Diyo {
                     j=i;
                     // twoByte is set so the next pass pairs this lead byte with the following
                     // trail byte.
-                    twoByte  = PLEASE_CHECK; /* i.e. 2BYTE_KANJI; */
+                    twoByte  = true;
                 } else {
                     result   =   b;
                     break;
@@ -122,13 +120,13 @@ namespace Diyo {
         /// including its last backslash.
         /// </summary>
         private string   locateBinaryAssembly() {
-            Assembly ThisExe ;
+            Assembly assembly ;
             int      index;
             string   path,
                      answer;
             
-            ThisExe  =  System.Reflection.Assembly.GetExecutingAssembly();
-            path     =  ThisExe.Location;
+            assembly =  System.Reflection.Assembly.GetExecutingAssembly();
+            path     =  assembly.Location;
             index    =  path.LastIndexOf(YEN);
             index    ++;
             answer   =  path.Substring(0,index) + SJIS_EUC_BIN;
@@ -142,13 +140,13 @@ namespace Diyo {
                                ,string substitute
                                ,string binaryName
                                ,bool whichTable) {
-            byte[]      stream       = new byte[DOUBLE_KANJI];
-            byte[]      buffer       = new byte[DOUBLE_KANJI];
-            CommandPath accessable   = new CommandPath();
+            byte[]      inRecord     = new byte[DOUBLE_KANJI];
+            byte[]      outRecord    = new byte[DOUBLE_KANJI];
+            CommandPath commandPath  = new CommandPath();
             int         normalCode, 
                         substituteCode,
                         recordCode;
-            string      fullBinPath  = accessable.pathName(SJIS_EUC_BIN),
+            string      fullBinPath  = commandPath.pathName(SJIS_EUC_BIN),
                         workFile     = C_SJIS_EUC_BIN;
             string[]    bins ={ 
                                 ""
@@ -202,25 +200,25 @@ namespace Diyo {
                 workingToWrite =  File.OpenWrite(TEMPORARY_BINARY);
                 // Each record is four bytes: two source code bytes followed by two EUC-JP bytes.
                 for(int i=1; i<=RECORD_COUNT; i++) {
-                    workingToRead.Read(stream,0,DOUBLE_KANJI);
+                    workingToRead.Read(inRecord,0,DOUBLE_KANJI);
                     // The first FIRST_KANJI - 1 records hold single-byte codes, so only their
                     // first byte is the key.
                     if (i<FIRST_KANJI) {
-                        recordCode =  stream[0];
+                        recordCode =  inRecord[0];
                     } else {
-                        recordCode =  inverted(stream);
+                        recordCode =  inverted(inRecord);
                     }
-                    buffer[0] =  stream[0];
-                    buffer[1] =  stream[1];
+                    outRecord[0] =  inRecord[0];
+                    outRecord[1] =  inRecord[1];
                     // Only the last two bytes change; the source code bytes are copied unchanged.
                     if (recordCode == normalCode) {
-                        buffer[2] =  table.working(substituteCode,0);
-                        buffer[3] =  table.working(substituteCode,1);
+                        outRecord[2] =  table.working(substituteCode,0);
+                        outRecord[3] =  table.working(substituteCode,1);
                     } else {
-                        buffer[2] =  stream[2];
-                        buffer[3] =  stream[3];
+                        outRecord[2] =  inRecord[2];
+                        outRecord[3] =  inRecord[3];
                     }
-                    workingToWrite.Write(buffer,0,DOUBLE_KANJI);
+                    workingToWrite.Write(outRecord,0,DOUBLE_KANJI);
                 }
                 workingToRead.Close();
                 workingToWrite.Close();
@@ -236,19 +234,18 @@ namespace Diyo {
         public bool editManyRecords(string text
                                    ,string binaryName
                                    , bool whichTable) {
-            bool            result          = PLEASE_CHECK,
-                            gotYou          = false;
-            byte[]          stream          = new byte[DOUBLE_KANJI],
-                            buffer          = new byte[DOUBLE_KANJI];
-            CommandPath     accessable      = new CommandPath();
+            bool            result          = true,
+                            matched         = false;
+            byte[]          inRecord        = new byte[DOUBLE_KANJI],
+                            outRecord       = new byte[DOUBLE_KANJI];
+            CommandPath     commandPath     = new CommandPath();
             int             normalCode      = 0,
                             substituteCode  = 0x8750,
                             recordCode      = 0,
-                            pair            = 0,
                             setLimit        = -1;
             string          normal          = null,
                             substitute      = null,
-                            eucjpBin        = accessable.pathName(SJIS_EUC_BIN),
+                            eucjpBin        = commandPath.pathName(SJIS_EUC_BIN),
                             workFile        = C_SJIS_EUC_BIN;
             string[]        bins ={ 
                                     ""
@@ -258,13 +255,13 @@ namespace Diyo {
                                   };
 
             try {
-                StreamReader    piper;
-                piper       =   new StreamReader(text, Encoding.Default);
+                StreamReader    reader;
+                reader      =   new StreamReader(text, Encoding.Default);
                 // At most DATA_ARRAY_LIMIT pairs are read; a line shorter than two characters
                 // holds no pair and is passed over.
                 for (int i=0; i<DATA_ARRAY_LIMIT; i++ ) {
                     string  line;
-                    line    =   piper.ReadLine();
+                    line    =   reader.ReadLine();
                     if (line == null) break;
                     if (line.Length < 2) {
                         i--;
@@ -277,7 +274,7 @@ namespace Diyo {
                     // inclusively; it stays -1 when the file holds no pair.
                     setLimit   =   i;
                 }
-                piper.Close();
+                reader.Close();
                 SparseEUC       table   =   new SparseEUC();
                 
                 if (!table.setting(whichTable))  {
@@ -312,41 +309,41 @@ namespace Diyo {
                     workingToRead  =  File.OpenRead(workFile);
                     workingToWrite =  File.OpenWrite(TEMPORARY_BINARY);
                     for(int i=1; i<=RECORD_COUNT; i++) {
-                        workingToRead.Read(stream,0,DOUBLE_KANJI);
+                        workingToRead.Read(inRecord,0,DOUBLE_KANJI);
                         if (i<FIRST_KANJI) {
-                            recordCode =  stream[0];
+                            recordCode =  inRecord[0];
                         } else {
-                            recordCode =  inverted(stream);
+                            recordCode =  inverted(inRecord);
                         }
-                        buffer[0] =  stream[0];
-                        buffer[1] =  stream[1];
+                        outRecord[0] =  inRecord[0];
+                        outRecord[1] =  inRecord[1];
                         // Scans the pairs still marked pleaseCheck; the first match wins and is
                         // marked used so one pair changes at most one record.
                         for (int k=0; k<=setLimit; k++ ) {
                             if (data[k].pleaseCheck()) {
                                 /* 2BYTEINCOMING */
-                                pair       =   kanjiCode(data[k].normalCharacter());
-                                if (recordCode==pair) {
+                                normalCode =   kanjiCode(data[k].normalCharacter());
+                                if (recordCode==normalCode) {
                                     substituteCode =   kanjiCode(data[k].substituteCharacter());
-                                    gotYou         =   PLEASE_CHECK;
+                                    matched        =   true;
                                     data[k].sure();
                                     break;
                                 }
-                                // gotYou is reset on every miss so a record takes its own bytes
+                                // matched is reset on every miss so a record takes its own bytes
                                 // unless the last pair checked matched.
-                                gotYou =   false;
+                                matched =   false;
                             } else {
-                                gotYou =   false;
+                                matched =   false;
                             }
                         }
-                        if (gotYou) {
-                            buffer[2] =  table.working(substituteCode,0);
-                            buffer[3] =  table.working(substituteCode,1);
+                        if (matched) {
+                            outRecord[2] =  table.working(substituteCode,0);
+                            outRecord[3] =  table.working(substituteCode,1);
                         } else {
-                            buffer[2] =  stream[2];
-                            buffer[3] =  stream[3];
+                            outRecord[2] =  inRecord[2];
+                            outRecord[3] =  inRecord[3];
                         }
-                        workingToWrite.Write(buffer,0,DOUBLE_KANJI);
+                        workingToWrite.Write(outRecord,0,DOUBLE_KANJI);
                     }
                     workingToRead.Close();
                     workingToWrite.Close();

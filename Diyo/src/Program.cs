@@ -13,15 +13,14 @@ namespace Diyo {
              *  Main                                                            *
              *------------------------------------------------------------------*/
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-            bool             whichFunction  = false, 
+            bool             barsFileNext   = false, 
                              show_which_table   = false;
             Editing          edit           = new Editing();
-            Guide            advice         = new Guide();
+            Guide            guide          = new Guide();
             int              exitStatus     = 0;
             string           binaryName = "MS932~EUC-JP.bin",
-                             equalsTo       = "";
-            string           normal         = "",
-                             substitute     = "";
+                             prefix         = "";
+            string           barsFile       = "";
 
                               // “Bigger Kakomi”
             string           normalBar      = "⑳",
@@ -32,15 +31,15 @@ namespace Diyo {
             foreach (string param in args) {
                 switch (param) {
                 case "-f":
-                    whichFunction = true;
+                    barsFileNext = true;
                     continue;
                 case "-VC":
-                    exitStatus    = advice.versionGuide(1.02,true);
+                    exitStatus    = guide.versionGuide(1.02,true);
                     // Exit is called at once, so the continue after it is never reached.
                     Environment.Exit(exitStatus);
                     continue;
                 case "-V":
-                    exitStatus    = advice.versionGuide(1.02,false);
+                    exitStatus    = guide.versionGuide(1.02,false);
                     Environment.Exit(exitStatus);
                     continue;
                 case "-w":
@@ -49,42 +48,42 @@ namespace Diyo {
                 } //switch into.
                 // Two-character prefixes carry their character in the third position, e.g. -kﾅ; an
                 // argument shorter than three characters is no such prefix.
-                equalsTo   = (param.Length > 2) ? param.Substring(0,2) : "";
-                switch (equalsTo) {
+                prefix   = (param.Length > 2) ? param.Substring(0,2) : "";
+                switch (prefix) {
                 case "-a":
                     substituteBar  = param.Substring(2, 1);
-                    whichFunction  = false;
+                    barsFileNext   = false;
                     continue;
                 case "-e":
                     substituteBar  = param.Substring(2, 1);
-                    whichFunction  = false;
+                    barsFileNext   = false;
                     continue;
                 case "-k":
                     normalBar      = param.Substring(2, 1);
-                    whichFunction  = false;
+                    barsFileNext   = false;
                     continue;
                 case "-s":
                     normalBar      = param.Substring(2, 1);
-                    whichFunction  = false;
+                    barsFileNext   = false;
                     continue;
                 } //switch out of
                 // Any other argument is the bars file right after -f, or else the output file
                 // name.
-                if (whichFunction)  {
-                    normal         = param;
-                    whichFunction  = false;
+                if (barsFileNext)  {
+                    barsFile       = param;
+                    barsFileNext   = false;
                 } else {    
                     binaryName  = param;
                 }
             }
             // Without -f a single pair is edited, by default ⑳ to 廿.
-            if ( normal.Length == 0 ) {
+            if ( barsFile.Length == 0 ) {
                 exitStatus = edit.editRecord(normalBar,
                                 substituteBar,
                                 binaryName,
                                 show_which_table) ? 0 : 1;
             } else {
-                exitStatus = edit.editManyRecords(normal,
+                exitStatus = edit.editManyRecords(barsFile,
                                      binaryName,
                                      show_which_table) ? 0 : 1;
             }

@@ -42,13 +42,13 @@ namespace Diyo {
         }
 
         private string   locateBinaryAssembly() {
-            Assembly ThisExe ;
+            Assembly assembly ;
             int      index;
             string   path,
                      answer;
             
-            ThisExe  =  System.Reflection.Assembly.GetExecutingAssembly();
-            path     =  ThisExe.Location;
+            assembly =  System.Reflection.Assembly.GetExecutingAssembly();
+            path     =  assembly.Location;
             index    =  path.LastIndexOf(YEN);
             index    ++;
             answer   =  path.Substring(0,index) + SJIS_EUC_BIN;
@@ -60,9 +60,9 @@ namespace Diyo {
         /// </summary>
         private void populated(int index,int place,byte c) {
             try {
-                int       direction;
-                direction  = index*3+place;
-                sparse[direction] = c;
+                int       offset;
+                offset  = index*EUC_KANJI_SIZE_1+place;
+                sparse[offset] = c;
             } catch(IndexOutOfRangeException e) {
             Error.handler(e.ToString());
             }
@@ -72,10 +72,10 @@ namespace Diyo {
          * public methods                                                   *
          *------------------------------------------------------------------*/
         public bool setting(bool whichTable) { 
-            byte[]      stream       = new byte[DOUBLE_KANJI];
-            CommandPath accessable   = new CommandPath();
+            byte[]      record       = new byte[DOUBLE_KANJI];
+            CommandPath commandPath  = new CommandPath();
             int         kanjiCode;
-            string      fullBinPath  = accessable.pathName(SJIS_EUC_BIN),
+            string      fullBinPath  = commandPath.pathName(SJIS_EUC_BIN),
                         workFile     = C_SJIS_EUC_BIN;
             string[]    bins ={ 
                                 ""
@@ -111,14 +111,14 @@ namespace Diyo {
                 Stream     workingStream;
                 workingStream  =  File.OpenRead(workFile);
                 for(int i=1; i<=RECORD_COUNT; i++) {
-                    workingStream.Read(stream,0,DOUBLE_KANJI);
+                    workingStream.Read(record,0,DOUBLE_KANJI);
                     // Single-byte records store only their first EUC-JP byte.
                     if (i<FIRST_KANJI) {
-                            kanjiCode =  stream[0];
-                            populated(kanjiCode,0,stream[2]);
+                            kanjiCode =  record[0];
+                            populated(kanjiCode,0,record[2]);
                     } else {
-                        populated(inverted(stream), 0, stream[2]);
-                        populated(inverted(stream), 1, stream[3]);
+                        populated(inverted(record), 0, record[2]);
+                        populated(inverted(record), 1, record[3]);
                     }
                 }
                 workingStream.Close();
@@ -146,17 +146,17 @@ namespace Diyo {
         /// Returns ERROR_CODE 255 for an index outside the map; unloaded codes read as zero.
         /// </summary>
         public  byte working(int index, int place) {
-            int     direction;
-            byte    theCharacter = 0;
-            direction   =   index * 3 + place;
+            int     offset;
+            byte    value = 0;
+            offset   =   index * EUC_KANJI_SIZE_1 + place;
             try {
-                theCharacter    =   sparse[direction];
+                value    =   sparse[offset];
             } catch(IndexOutOfRangeException e) {
                 Error.handler(e.ToString());
-                Console.WriteLine(direction.ToString("X4"));
-                theCharacter = ERROR_CODE;
+                Console.WriteLine(offset.ToString("X4"));
+                value = ERROR_CODE;
             }
-            return theCharacter;
+            return value;
         }// working
     }//class SparseEUC
 

@@ -13,8 +13,8 @@ namespace Hanzen {
 
         bool openClose(string fileName) {
             bool is_succeeded = true;
-            try {Stream schmeinput = File.OpenRead(fileName);
-                 schmeinput.Close();
+            try {Stream input = File.OpenRead(fileName);
+                 input.Close();
             } catch(IOException exception) {
                 is_succeeded = false;
                 i_o_exception = exception;
@@ -40,10 +40,9 @@ namespace Hanzen {
         /// opens, or "" if none.
         /// </summary>
         public string pathName(string p) {
-            string file_name          = p;
             string name_list_path; 
             Dividing         divider = new Dividing(line, ';');
-            fieldCount               = divider.fieldsList(file_name, 
+            fieldCount               = divider.fieldsList(p, 
                                                              '\\');
             for(int i = 0; i < fieldCount; i++) {
                  name_list_path = divider.field(i);

@@ -132,8 +132,8 @@ namespace Hanzen {
         /// </summary>
         public int smashed_to_pieces() {
             bool insideQuote               = false;
-            int  place                     = 1;
-            int  receptor_index            = 0;
+            int  fieldNumber               = 1;
+            int  byteCount                 = 0;
             int  index                     = 0; 
             int  buffer_bytes              = 
                   Encoding.GetEncoding(932).GetByteCount(line);
@@ -145,9 +145,9 @@ namespace Hanzen {
                 // A double-byte character is copied whole, so its second byte is never taken for
                 // the quote or the separator.
                 if(((0x81 <= buffer[i] && buffer[i] <= 0x9F) || (0xE0 <= buffer[i] && buffer[i] <= 0xFC)) && i + 1 < buffer_bytes) {
-                    if(selected[place] == true) {
-                        os[receptor_index++] = buffer[i];
-                        os[receptor_index++] = buffer[i + 1];
+                    if(selected[fieldNumber] == true) {
+                        os[byteCount++] = buffer[i];
+                        os[byteCount++] = buffer[i + 1];
                     }
                     i++;
                     continue;
@@ -156,50 +156,50 @@ namespace Hanzen {
                 if(insideQuote) {
                     if(QUOTE == c) {
                         insideQuote        = false;
-                        if(selected[place] == true) {
-                            os[receptor_index++] = buffer[i]; 
+                        if(selected[fieldNumber] == true) {
+                            os[byteCount++] = buffer[i]; 
                         }
                     } else  if(separator == c) {
                         if(!removeSeparators &&
-                                  selected[place] == true) {
-                            os[receptor_index++] = buffer[i]; 
+                                  selected[fieldNumber] == true) {
+                            os[byteCount++] = buffer[i]; 
                         }
-                    } else if(selected[place] == true) {
-                        os[receptor_index++] = buffer[i]; 
+                    } else if(selected[fieldNumber] == true) {
+                        os[byteCount++] = buffer[i]; 
                     }
                 } else if(QUOTE == c) {
                      insideQuote           = true;
-                     if(selected[place] == true) {
-                            os[receptor_index++] = buffer[i]; 
+                     if(selected[fieldNumber] == true) {
+                            os[byteCount++] = buffer[i]; 
                      }
                 } else if(separator == c) {
-                        if(selected[place] == true) {
-                            om  = new byte[receptor_index];
-                                 for(int j = 0; j < receptor_index; j++) {
+                        if(selected[fieldNumber] == true) {
+                            om  = new byte[byteCount];
+                                 for(int j = 0; j < byteCount; j++) {
                                    om[j]   = os[j];
                                  }
                             fields_list[index++]      = 
                                Encoding.GetEncoding(932).GetString(om);
                         }
-                        receptor_index   = 0;
-                        place++;
+                        byteCount   = 0;
+                        fieldNumber++;
                         // Stops once fieldCount fields are passed; the rest of the line is
                         // ignored.
-                        if(place > fieldCount) {
+                        if(fieldNumber > fieldCount) {
                             break;
                         }
                 } else {
-                        if(selected[place] == true) {
-                            os[receptor_index++] = buffer[i]; 
+                        if(selected[fieldNumber] == true) {
+                            os[byteCount++] = buffer[i]; 
                         }
                 }
             }}
             // The last field is added only if non-empty, so a trailing separator adds no empty
             // field.
-            if(receptor_index > 0) {
-                if(selected[place] == true) {
-                    om  = new byte[receptor_index];
-                    for(int j = 0; j < receptor_index; j++) {
+            if(byteCount > 0) {
+                if(selected[fieldNumber] == true) {
+                    om  = new byte[byteCount];
+                    for(int j = 0; j < byteCount; j++) {
                         om[j]      = os[j];
                     }
                     fields_list[index++] = 
@@ -247,15 +247,15 @@ namespace Hanzen {
         /// </summary>
         public string unite() {
             int c             = smashed_to_pieces();
-            StringBuilder     diadem;
-            diadem            = new StringBuilder();
+            StringBuilder     united;
+            united            = new StringBuilder();
             int i = 0;
             for(; i < fields_list.Length; i++) {
                 if(i >= c) break;
-                diadem.Append(fields_list[i]);
-                diadem.Append(separator);
+                united.Append(fields_list[i]);
+                united.Append(separator);
             }
-            return diadem.ToString();
+            return united.ToString();
         }
 
         public string[] pieces() {

@@ -9,10 +9,10 @@ namespace Hanzen {
         System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
         bool  first_time   = true;
         bool  whichTable   = false;
-        Guide g            = new Guide();
+        Guide guide        = new Guide();
         int   code         = 0;
-        string sortFiles   = "sortkCxx.txt";
-        string outputFiles = "Hanzen.txt";
+        string inputFile   = "sortkCxx.txt";
+        string outputFile  = "Hanzen.txt";
         if(0 == args.Length) {
             Standard_input   standard_input =
                  new Standard_input();
@@ -29,27 +29,27 @@ namespace Hanzen {
                     continue;
                 case "-VC":
                     // Version options exit at once, so later arguments are never read.
-                    code = g.versionGuide(1.02, true);
+                    code = guide.versionGuide(1.02, true);
                     Environment.Exit(code);
                     break;
                 case "-V":
-                    code = g.versionGuide(1.02, false); 
+                    code = guide.versionGuide(1.02, false); 
                     Environment.Exit(code);
                     continue;
                 default:
                     break;
            }
            if(first_time) {
-               sortFiles = s;
+               inputFile = s;
                first_time = false;
            } else {
-               outputFiles = s;
+               outputFile = s;
            }
            continue;
         }
-        HankakuZenkaku     binaryFile =     
-            new HankakuZenkaku(sortFiles);
-        code = binaryFile.reading(outputFiles, whichTable);
+        HankakuZenkaku     hankakuZenkaku =     
+            new HankakuZenkaku(inputFile);
+        code = hankakuZenkaku.reading(outputFile, whichTable);
         Environment.Exit(code);
     }
   }

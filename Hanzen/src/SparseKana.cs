@@ -40,22 +40,20 @@ namespace Hanzen {
          int moved(byte c, bool handakuten) {int bias;
             bias   = 
                 handakuten? HANDAKUTEN_OFFSET : DAKUTEN_OFFSET;
-            int partial = c + bias;
-            return partial;
+            return c + bias;
          }
 
          string locateBinaryAssembly() {
-             Assembly       binary         = 
+             Assembly       assembly       = 
                                   Assembly.GetExecutingAssembly();
-             int            end_value;
-             string         location       = binary.Location;
+             int            index;
+             string         location       = assembly.Location;
              // Keeps everything up to and including the last backslash, so the table is looked for
              // beside the executable.
-             end_value      = location.LastIndexOf(YEN);
-             end_value++;
-             string interim = location.Substring(0, end_value)    +
+             index      = location.LastIndexOf(YEN);
+             index++;
+             return location.Substring(0, index)    +
                                                          HANZEN_TEXT;
-                            return interim;
          }
 
          /// <summary>
@@ -63,8 +61,8 @@ namespace Hanzen {
          /// </summary>
          void populated(int index, int place, byte c) {
              try {
-                 int intermediate = index * HANKAKU_ZENKAKU + place;
-                 sparse[intermediate] = c;
+                 int offset = index * HANKAKU_ZENKAKU + place;
+                 sparse[offset] = c;
              } catch(IndexOutOfRangeException out_of_range) {
                  Error.handler(out_of_range.ToString());
              }
@@ -77,28 +75,28 @@ namespace Hanzen {
          public bool setting(bool whichTable) {
              byte[] buffer = new byte[HANKAKU_ZENKAKU + 1];
              CommandPath            path            = new CommandPath();
-             string                 containing      = path.
+             string                 pathCandidate   = path.
                                             pathName(HANZEN_TEXT);
              string                 fileName        = C_HANZEN_TEXT;
-             string[]               whichFile      = 
+             string[]               candidates      = 
 { "", "", "", "",};
-             whichFile[0]                      =       C_HANZEN_TEXT;
-             whichFile[1]                      =        HANZEN_TEXT;
-             whichFile[2]                      =         containing;
-             whichFile[3]                      =    locateBinaryAssembly();
+             candidates[0]                      =       C_HANZEN_TEXT;
+             candidates[1]                      =        HANZEN_TEXT;
+             candidates[2]                      =         pathCandidate;
+             candidates[3]                      =    locateBinaryAssembly();
              // Every failed candidate overwrites error.txt; only after the fourth fails does it
              // give up and print the table name.
              for(int i = 0; i <= 3; i++) {
                 try {
-                    Stream trial      = File.OpenRead(whichFile[i]);
-                    fileName          = whichFile[i];
+                    Stream trial      = File.OpenRead(candidates[i]);
+                    fileName          = candidates[i];
                     trial.Close();
                     if(whichTable) {
                         Console.WriteLine(fileName +
                                           " is primarily accessible to Hanzen.");
                     }
-                } catch(Exception i_o_exception) {
-                    Error.handler(i_o_exception.ToString());
+                } catch(Exception e) {
+                    Error.handler(e.ToString());
                     if(3 == i) {
                         Console.Error.WriteLine(HANZEN_TEXT);
                         return false;
@@ -149,45 +147,45 @@ namespace Hanzen {
          /// index.
          /// </summary>
          public byte dakuten(int index, int place) {
-             int intermediate  = (index + DAKUTEN_OFFSET) * 
+             int offset  = (index + DAKUTEN_OFFSET) * 
                                   HANKAKU_ZENKAKU + place;
-             byte receptor     = 0;
+             byte value     = 0;
              try {
-                 receptor     = sparse[intermediate];
+                 value     = sparse[offset];
              } catch(IndexOutOfRangeException out_of_range) {
                  Error.handler(out_of_range.ToString());
-                 Console.WriteLine(string.Format("{0:X4}", intermediate));
-                 receptor = ERROR_CODE;
+                 Console.WriteLine(string.Format("{0:X4}", offset));
+                 value = ERROR_CODE;
              }
-             return receptor;
+             return value;
          }
 
          public byte handakuten(int index, int place) {
-             int intermediate  = (index + HANDAKUTEN_OFFSET) * 
+             int offset  = (index + HANDAKUTEN_OFFSET) * 
                                   HANKAKU_ZENKAKU + place;
-             byte receptor     = 0;
+             byte value     = 0;
              try {
-                 receptor     = sparse[intermediate];
+                 value     = sparse[offset];
              } catch(IndexOutOfRangeException out_of_range) {
                  Error.handler(out_of_range.ToString());
-                 Console.WriteLine(string.Format("{0:X4}", intermediate));
-                 receptor = ERROR_CODE;
+                 Console.WriteLine(string.Format("{0:X4}", offset));
+                 value = ERROR_CODE;
              }
-             return receptor;
+             return value;
          }
 
          public byte working(int index, int place) {
-             int intermediate  = index * 
+             int offset  = index * 
                                   HANKAKU_ZENKAKU + place;
-             byte receptor     = 0;
+             byte value     = 0;
              try {
-                 receptor     = sparse[intermediate];
+                 value     = sparse[offset];
              } catch(IndexOutOfRangeException out_of_range) {
                  Error.handler(out_of_range.ToString());
-                 Console.WriteLine(string.Format("{0:X4}", intermediate));
-                 receptor = ERROR_CODE;
+                 Console.WriteLine(string.Format("{0:X4}", offset));
+                 value = ERROR_CODE;
              }
-             return receptor;
+             return value;
          }
     }
 }

@@ -66,14 +66,14 @@ selected = new bool[ fieldCount + 1 ];
 separator = s;
 
 char onOff;
-string assignZero_One = supplyingBits( fieldCount );
+string bits = supplyingBits( fieldCount );
 
 for( int n = 0;
      n < fieldCount;
 
          ++n )
 {
- onOff = assignZero_One[ n ];
+ onOff = bits[ n ];
  selected[ n +1 ] = ( onOff == SET ) ? true : false;
 } // for
 
@@ -96,14 +96,14 @@ selected = new bool[ fieldCount + 1 ];
 separator = s;
 
 char onOff;
-string assignZero_One = supplyingBits( fieldCount );
+string bits = supplyingBits( fieldCount );
 
 for( int n = 0;
      n < fieldCount;
 
          ++n )
 {
- onOff = assignZero_One[ n ];
+ onOff = bits[ n ];
  selected[ n +1 ] = ( onOff == SET ) ? true : false;
 } // for
 
@@ -126,14 +126,14 @@ selected = new bool[ fieldCount + 1 ];
 separator = s;
 
 char onOff;
-string assignZero_One = supplyingBits( fieldCount );
+string bits = supplyingBits( fieldCount );
 
 for( int n = 0;
      n < fieldCount;
 
          ++n )
 {
- onOff = assignZero_One[ n ];
+ onOff = bits[ n ];
  selected[ n +1 ] = ( onOff == SET ) ? true : false;
 } // for
 
@@ -156,14 +156,14 @@ selected = new bool[ fieldCount + 1 ];
 separator = s;
 
 char onOff;
-string assignZero_One = supplyingBits( fieldCount );
+string bits = supplyingBits( fieldCount );
 
 for( int n = 0;
      n < fieldCount;
 
          ++n )
 {
- onOff = assignZero_One[ n ];
+ onOff = bits[ n ];
  selected[ n +1 ] = ( onOff == SET ) ? true : false;
 } // for
 
@@ -246,9 +246,9 @@ Encoding sjis = Encoding.GetEncoding( 932 );
 
 
 
-int ct_output = 1; // counting the data output
-int from1 = 0;     // counting how long the data stored
-int goInto = 0;    // counting the waiting data
+int fieldNumber = 1; // counting the fields read
+int fieldIndex = 0;  // counting the fields stored
+int byteCount = 0;   // counting the bytes of the field
 
 int length  = sjis.GetByteCount( line );
 
@@ -267,7 +267,7 @@ for( int n = 0;
 // separator.
 if( ( ( 0x81 <= buffer[ n ] && buffer[ n ] <= 0x9F ) || ( 0xE0 <= buffer[ n ] && buffer[ n ] <= 0xFC ) ) && n + 1 < length )
 {
- if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; os[goInto++] = buffer[ n + 1 ]; }
+ if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; os[byteCount++] = buffer[ n + 1 ]; }
 
  n++;
 
@@ -282,7 +282,7 @@ if( quote )
  {
   quote = false;
 
-  if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+  if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; }
  }
 
  else if( cc == separator )
@@ -291,13 +291,13 @@ if( quote )
   // in the field.
   if( !removeSeparators ) 
    {
-if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; }
 }
  }
 
  else
  {
-  if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+  if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; }
  }
 
  continue;
@@ -310,7 +310,7 @@ if( cc == QUOTE )
 {
  quote = true;
 
- if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+ if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; }
 
  continue;
 
@@ -319,23 +319,23 @@ if( cc == QUOTE )
 
 if( cc == separator )
 {
- if( selected[ ct_output ] ) 
+ if( selected[ fieldNumber ] ) 
  {
-  // An unselected field still advances ct_output, but nothing is stored for it, so from1 counts
-  // stored fields only.
-  om = new byte[ goInto ];
+  // An unselected field still advances fieldNumber, but nothing is stored for it, so fieldIndex
+  // counts stored fields only.
+  om = new byte[ byteCount ];
 
-  for( int i = 0; i < goInto; ++i ) { om[i] = os[i]; }
+  for( int i = 0; i < byteCount; ++i ) { om[i] = os[i]; }
 
-   fields_list[ from1++ ] = sjis.GetString( om );
+   fields_list[ fieldIndex++ ] = sjis.GetString( om );
 
  } // if
 
 
 
-goInto = 0;
+byteCount = 0;
 
-ct_output++; if( ct_output > fieldCount ) { break; }
+fieldNumber++; if( fieldNumber > fieldCount ) { break; }
 
 
 continue;
@@ -343,24 +343,24 @@ continue;
 } // if
 
 
-if( selected[ ct_output ] ) { os[goInto++] = buffer[ n ]; }
+if( selected[ fieldNumber ] ) { os[byteCount++] = buffer[ n ]; }
 
 
 } // for
  // A trailing empty field is not stored, so "a;b;" gives 2 fields, not 3.
- if( goInto > 0 && selected[ ct_output ] ) 
+ if( byteCount > 0 && selected[ fieldNumber ] ) 
  {
 
-om = new byte[ goInto ];
+om = new byte[ byteCount ];
 
-for( int j = 0; j < goInto; ++j ) { om[j] = os[j]; }
+for( int j = 0; j < byteCount; ++j ) { om[j] = os[j]; }
 
- fields_list[ from1++ ] = sjis.GetString( om );
+ fields_list[ fieldIndex++ ] = sjis.GetString( om );
 
 } // if
 
 
-return from1;
+return fieldIndex;
 
 } // smashed_to_pieces
 
@@ -379,20 +379,20 @@ return smashed_to_pieces();
 public int fieldsList( string extra, char bond )
 {
 int max = smashed_to_pieces();
-StringBuilder shoesPolish = new StringBuilder();
+StringBuilder joined = new StringBuilder();
 
-int sp = 0;
+int index = 0;
 
-foreach( string amount in fields_list )
+foreach( string field in fields_list )
 {
-if( sp >= max ) { break; }
+if( index >= max ) { break; }
 
-shoesPolish = new StringBuilder();
-shoesPolish.Append( fields_list[sp] );
-shoesPolish.Append( bond );
-shoesPolish.Append( extra );
+joined = new StringBuilder();
+joined.Append( fields_list[index] );
+joined.Append( bond );
+joined.Append( extra );
 
-fields_list[ sp++ ] = shoesPolish.ToString();
+fields_list[ index++ ] = joined.ToString();
 
 } // foreach
 
@@ -422,18 +422,18 @@ return fields_list[ index ];
 public string unite()
 {
 int max = smashed_to_pieces();
-StringBuilder nippon = new StringBuilder();
+StringBuilder united = new StringBuilder();
 
-int str = 0;
+int index = 0;
 
-foreach( string berman in fields_list )
+foreach( string field in fields_list )
 {
-if( str >= max ) { break; }
-nippon.Append( fields_list[ str++ ] );
-nippon.Append( separator );
+if( index >= max ) { break; }
+united.Append( fields_list[ index++ ] );
+united.Append( separator );
 } // foreach
 
-return nippon.ToString();
+return united.ToString();
 
 } // unite
 

@@ -20,13 +20,13 @@ public static void handler( string messages )
    
 try
 {
-StreamWriter errorGB2312
+StreamWriter writer
  = new StreamWriter( "error.txt", NO_APPENDING,
      Encoding.Default );
 
-errorGB2312.WriteLine( messages );
+writer.WriteLine( messages );
 
-errorGB2312.Close();
+writer.Close();
 }
 
 catch( System.IO.IOException problem )

@@ -44,29 +44,25 @@ bool firstByte = false;
 byte fb;
 
 byte kanji = 0x40;
-byte[] eucKanji;
-byte[] written;
-Encoding Sjis = Encoding.GetEncoding( 932 );
+byte[] sjisBytes;
+byte[] written = new byte[2];
+Encoding sjis = Encoding.GetEncoding( 932 );
 
 int size;
 
-string lineFrom;
+string line;
 
-SparseEUC solution;
-Stream written_;
-StreamReader portFrom;
+SparseEUC table;
+Stream eucOut;
+StreamReader reader;
 
-var eucSjisKanji = new byte[2];
-eucKanji = eucSjisKanji;
-
-var writtenEUC = new byte[2];
-written = writtenEUC;
+var sjisKanji = new byte[2];
 
 
 
-solution = new SparseEUC();
+table = new SparseEUC();
 
-if( !solution.setting( whichTable ) )
+if( !table.setting( whichTable ) )
 {
  System.Console.Error.WriteLine( "s->setting(whichTable)" );
  done = false;
@@ -81,23 +77,23 @@ File.Delete( binaryName );
 
 try
 {
-written_ = File.OpenWrite ( binaryName );
+eucOut = File.OpenWrite ( binaryName );
 
-portFrom = new StreamReader( documentName, Sjis );
-
-
+reader = new StreamReader( documentName, sjis );
 
 
 
 
 
 
-while( ( lineFrom = portFrom.ReadLine() ) != null )
+
+
+while( ( line = reader.ReadLine() ) != null )
 {
 // The reader decodes the text and the encoder turns it back into Shift_JIS bytes, so bytes that
 // cannot be decoded do not come back unchanged.
-eucKanji = Sjis.GetBytes( lineFrom );
-size = Sjis.GetByteCount( lineFrom );
+sjisBytes = sjis.GetBytes( line );
+size = sjis.GetByteCount( line );
 
 
 
@@ -107,15 +103,15 @@ for( int n = 0;
 
      n++ )
 {
- fb = eucKanji[ n ];
+ fb = sjisBytes[ n ];
 
  if( firstByte )
  {
-  eucSjisKanji[0] = kanji;
-  eucSjisKanji[1] = eucKanji[ n ];
-  written[0] = solution.working( inverted( eucSjisKanji ), 0 );
-  written[1] = solution.working( inverted( eucSjisKanji ), 1 );
-  written_.Write( written, 0, KANJI_SIZE );
+  sjisKanji[0] = kanji;
+  sjisKanji[1] = sjisBytes[ n ];
+  written[0] = table.working( inverted( sjisKanji ), 0 );
+  written[1] = table.working( inverted( sjisKanji ), 1 );
+  eucOut.Write( written, 0, KANJI_SIZE );
   firstByte = false;
  }
 
@@ -127,10 +123,10 @@ for( int n = 0;
  {
   if( ( KANA_KUTEN <= fb ) && ( fb <= KANA_HANDAKUTEN ) )
   {
-   written[0] = solution.working( fb, 0 );
+   written[0] = table.working( fb, 0 );
    written[1] = 0;
 
-   written_.Write( written, 0, KATAKANA_SIZE );
+   eucOut.Write( written, 0, KATAKANA_SIZE );
 
    firstByte = false;
   }
@@ -147,10 +143,10 @@ for( int n = 0;
 
  else
  {
-  written[0] = solution.working( fb, 0 );
+  written[0] = table.working( fb, 0 );
   written[1] = 0;
 
-  written_.Write( written, 0, KATAKANA_SIZE );
+  eucOut.Write( written, 0, KATAKANA_SIZE );
   firstByte = false;
 
  } // else
@@ -165,7 +161,7 @@ if( carriage_return )
  written[0] = 0x0d;
  written[1] = 0x0a;
 
- written_.Write( written, 0, KANJI_SIZE );
+ eucOut.Write( written, 0, KANJI_SIZE );
 }
 
 else
@@ -173,13 +169,13 @@ else
  written[0] = 0x0a;
  written[1] = 0;
 
- written_.Write( written, 0, KATAKANA_SIZE );
+ eucOut.Write( written, 0, KATAKANA_SIZE );
 }
 
 } // while
 
-written_.Close();
- portFrom.Close();
+eucOut.Close();
+ reader.Close();
 } // try
 
 catch( IOException problem )

@@ -45,23 +45,23 @@ return halfWord;
 /// </summary>
 private string locateBinaryAssembly()
 {
-   var eL =
+   var assembly =
      System.Reflection.Assembly.GetExecutingAssembly();   
 
-    int keyJ;
-    string last;
-    string locate =
-      eL.Location;
+    int index;
+    string tablePath;
+    string location =
+      assembly.Location;
 
-    keyJ =
-      locate.LastIndexOf("\\");
-    keyJ++;
+    index =
+      location.LastIndexOf("\\");
+    index++;
 
-    last =
-      locate.Substring( 0, keyJ )
+    tablePath =
+      location.Substring( 0, index )
       + SJIS_EUC_BIN;
 
-return last;
+return tablePath;
 } // locateBinaryAssembly
 
 
@@ -75,13 +75,13 @@ int ptr;
 
 try
 {
- ptr = index * 3 + place;
+ ptr = index * EUC_KANJI_SIZE_1 + place;
  sparse[ ptr ] = c;
 } // try
 
-catch( IndexOutOfRangeException badSection )
+catch( IndexOutOfRangeException outOfRange )
 {
-   Error.handler( badSection.ToString() );  
+   Error.handler( outOfRange.ToString() );  
 
 } // try
 
@@ -91,16 +91,13 @@ catch( IndexOutOfRangeException badSection )
 
 public bool setting( bool whichTable )
 {
-byte[] eucKanji;
+byte[] record = new byte[DOUBLE_KANJI];
 CommandPath commandPath;
 int k;
 string name;
 string binaryName;
-string[] columnAdvances;
-Stream eUC;
-
-var eKanji = new byte[4];
-eucKanji = eKanji;
+string[] candidates;
+Stream table;
 
 byte kanji;
 
@@ -108,15 +105,10 @@ const int C_DRIVE_ROW = 0x00;
 const int CURRENT_ROW = 0x01;
 const int PATH_ROW = 0x02;
 const int ASSEMBLY_ROW = 0x03;
-const int FULL4 = 0x0004;
-const int MASSIF = 0x0000;
-const int SJIS_TABULATOR = 0x0001;
-
-int installedFormat = RECORD_COUNT;
 name  = "";
 binaryName = C_SJIS_EUC_BIN;
 
-columnAdvances = new string[4] 
+candidates = new string[4] 
      { "", "", "", "" };
 
 
@@ -124,10 +116,10 @@ columnAdvances = new string[4]
 commandPath = new CommandPath();  
 name = commandPath.pathName( SJIS_EUC_BIN );
 
-columnAdvances[C_DRIVE_ROW ] = C_SJIS_EUC_BIN;
-columnAdvances[CURRENT_ROW ] = SJIS_EUC_BIN;
-columnAdvances[PATH_ROW    ] = name;
-columnAdvances[ASSEMBLY_ROW] = locateBinaryAssembly();
+candidates[C_DRIVE_ROW ] = C_SJIS_EUC_BIN;
+candidates[CURRENT_ROW ] = SJIS_EUC_BIN;
+candidates[PATH_ROW    ] = name;
+candidates[ASSEMBLY_ROW] = locateBinaryAssembly();
 
 
 
@@ -136,15 +128,15 @@ columnAdvances[ASSEMBLY_ROW] = locateBinaryAssembly();
 for( int row  = C_DRIVE_ROW;
          row <= ASSEMBLY_ROW; ++row )
 {
-if( columnAdvances[ row ].Length == 0 ) { continue; }
+if( candidates[ row ].Length == 0 ) { continue; }
 
 try  
 {
-System.IO.Stream install_ = System.IO.File.OpenRead(
-   columnAdvances[ row ] );
+System.IO.Stream trial = System.IO.File.OpenRead(
+   candidates[ row ] );
 
-binaryName = columnAdvances[ row ];
-install_.Close();
+binaryName = candidates[ row ];
+trial.Close();
 
 if( whichTable ) // Show which table SjisEuc uses.
 {
@@ -175,30 +167,30 @@ continue;
 
 
 
-eUC = System.IO.File.OpenRead( binaryName );
+table = System.IO.File.OpenRead( binaryName );
 
 // Reads RECORD_COUNT 4-byte records. Records before FIRST_KANJI are single-byte codes with the key
 // in byte 0 and the value in byte 2; later ones use a big-endian 2-byte key with values in bytes 2
 // and 3. The Read return value is not checked.
-for( k = SJIS_TABULATOR; k <= installedFormat; k++ )
+for( k = 1; k <= RECORD_COUNT; k++ )
 {
-eUC.Read( eucKanji, MASSIF, FULL4 );
+table.Read( record, 0, DOUBLE_KANJI );
 
 if( k < FIRST_KANJI )
  {
-  kanji    = eucKanji[0];
-     populated( kanji, 0, eucKanji[2] );
+  kanji    = record[0];
+     populated( kanji, 0, record[2] );
  }
 
 else
 { 
- populated( inverted( eucKanji  ), 0, eucKanji[2] );
- populated( inverted( eucKanji  ), 1, eucKanji[3] );
+ populated( inverted( record  ), 0, record[2] );
+ populated( inverted( record  ), 1, record[3] );
 }
 
 } // for
 
-eUC.Close();
+table.Close();
 return true;
 
 } // setting
@@ -234,7 +226,7 @@ sparse = new byte[ size ];
 /// </summary>
 public byte working( int index, int place )
 {
-int ptr = index*3+place;
+int ptr = index*EUC_KANJI_SIZE_1+place;
 byte back    = 0;
 
 try
@@ -242,9 +234,9 @@ try
  back = sparse[ ptr ];
 }
 
-catch( IndexOutOfRangeException badSection )
+catch( IndexOutOfRangeException outOfRange )
 {
-   Error.handler( badSection.ToString() );  
+   Error.handler( outOfRange.ToString() );  
    System.Console.WriteLine( String.Format(
                              "{0:X4}", ptr ) );
 

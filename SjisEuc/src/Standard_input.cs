@@ -38,7 +38,7 @@ bool firstByte = false;
 byte fb;
 
 byte kanji = 0x40;
-byte[] eucKanji;
+byte[] sjisBytes;
 byte[] bufferAll;
 Encoding sjis = Encoding.GetEncoding( 932 );
 
@@ -47,17 +47,16 @@ int quit = 0;
 int index;
 int size;
 int allSize;
-Stream cons;
-string burndedLine;
+Stream stdout;
+string line;
 
-SparseEUC solution;
+SparseEUC table;
 
 var sjisKanji = new byte[2];
-eucKanji = sjisKanji;
-cons = Console.OpenStandardOutput();
-solution = new SparseEUC();
+stdout = Console.OpenStandardOutput();
+table = new SparseEUC();
 
-if( !solution.setting( whichTable ) )
+if( !table.setting( whichTable ) )
 {
  Console.Error.WriteLine( "s->setting(whichTable)" );
 
@@ -68,14 +67,14 @@ if( !solution.setting( whichTable ) )
 
 while( true )
 {
-burndedLine = Console.ReadLine();
+line = Console.ReadLine();
 
-if( burndedLine == null ) { break; } // while
+if( line == null ) { break; } // while
 
 
 
-eucKanji = sjis.GetBytes( burndedLine );
-size = sjis.GetByteCount( burndedLine );
+sjisBytes = sjis.GetBytes( line );
+size = sjis.GetByteCount( line );
 allSize = size + NEW_LINE_SIZE; // including 0x0d and 0x0a
 
 // Two-byte characters stay two bytes and single-byte characters stay one, so size plus 2 is always
@@ -89,22 +88,22 @@ for( int n = 0;
      n < size;
      n++ )
 {
- fb = eucKanji[ n ];
+ fb = sjisBytes[ n ];
 
 // firstByte carries over between lines, so a lead byte at the end of a line pairs with the first
 // byte of the next line.
 if( firstByte )
 {
  sjisKanji[0] = kanji;
- sjisKanji[1] = eucKanji[ n ];
+ sjisKanji[1] = sjisBytes[ n ];
 
  bufferAll[ index ]
-     = solution.working( inverted( sjisKanji ), 0 );
+     = table.working( inverted( sjisKanji ), 0 );
 
  bufferAll[ index+1 ]
-     = solution.working( inverted( sjisKanji ), 1 );
+     = table.working( inverted( sjisKanji ), 1 );
 
- index += 2;
+ index += KANJI_SIZE;
  firstByte = false;
 }
 
@@ -120,7 +119,7 @@ else if
  ( KANA_KUTEN <= fb && fb <= KANA_HANDAKUTEN )
  {
   bufferAll[ index ]
-      = solution.working( fb, 0 );
+      = table.working( fb, 0 );
 
   index++;
   firstByte = false;
@@ -138,7 +137,7 @@ else if
 else
 {
  bufferAll[ index ]
-     = solution.working( fb, 0 );
+     = table.working( fb, 0 );
 
   index++;
 
@@ -152,7 +151,7 @@ else
 bufferAll[ index ]   = 0x0d;
 bufferAll[ index+1 ] = 0x0a;
 
-cons.Write( bufferAll, 0, allSize );
+stdout.Write( bufferAll, 0, allSize );
 } // while
 
 return quit;

@@ -20,7 +20,7 @@ namespace Atnd
         private int non_number_length;
         private int span;
         private int trimmed_sequence_length;
-        private string head, subHead, trimmedHead, digits, subDigits;
+        private string f, ft, pt, s, st;
 
         /// <summary>
         /// Counts leading ASCII digits; returns 0 for an empty string or one that starts with a
@@ -89,15 +89,14 @@ namespace Atnd
 
         /// <summary>
         /// Drops the last character of the head (the "-" in "-i90-") and looks for digits before
-        /// it. For "-i90-123": head = "-i90-", trimmedHead = "-i90", subDigits = "90", subHead =
-        /// "-i".
+        /// it. For "-i90-123": f = "-i90-", pt = "-i90", st = "90", ft = "-i".
         /// </summary>
         public bool trimmed_sequence()
         {
-             // Throws when head is empty, that is when the whole word was digits.
-             trimmed_sequence_length = head.Length - 1;
-             trimmedHead = head.Substring (0, trimmed_sequence_length);
-             int termination = this.trailingNumbers (trimmedHead);
+             // Throws when f is empty, that is when the whole word was digits.
+             trimmed_sequence_length = f.Length - 1;
+             pt = f.Substring (0, trimmed_sequence_length);
+             int termination = this.trailingNumbers (pt);
              // With no inner digits, the pair only forms when an explicit final was given; that
              // final then becomes the upper number and the old tail becomes the lower number.
              if (termination == 0)
@@ -108,9 +107,9 @@ namespace Atnd
                   }
                   else
                   {
-                       subDigits = digits;
-                       subHead = head;
-                       digits = final.ToString ();
+                       st = s;
+                       ft = f;
+                       s = final.ToString ();
                        trimmed = true;
                   }
                   
@@ -119,16 +118,16 @@ namespace Atnd
              {
                  span = termination;
                  non_number_length = trimmed_sequence_length - span;
-                 subDigits = trimmedHead.Substring (non_number_length);
-                 subHead = trimmedHead.Substring (0, non_number_length);
+                 st = pt.Substring (non_number_length);
+                 ft = pt.Substring (0, non_number_length);
                  trimmed = true;
              }
              return trimmed;
         }
 
         /// <summary>
-        /// digits holds the trailing digits and head everything before them; final keeps the
-        /// FINAL sentinel, so trimmed_sequence cannot use the fallback path.
+        /// s holds the trailing digits and f everything before them; final keeps the FINAL
+        /// sentinel, so trimmed_sequence cannot use the fallback path.
         /// </summary>
         public Numbered(string a)
         {
@@ -137,8 +136,8 @@ namespace Atnd
              a_length = a.Length;
              span = this.trailingNumbers (a);
              non_number_length = a_length - span;
-             digits = a.Substring (non_number_length);
-             head = a.Substring (0, non_number_length);
+             s = a.Substring (non_number_length);
+             f = a.Substring (0, non_number_length);
         }
 
         public Numbered(string a, int final)
@@ -148,25 +147,25 @@ namespace Atnd
              a_length = a.Length;
              span = this.trailingNumbers (a);
              non_number_length = a_length - span;
-             digits = a.Substring (non_number_length);
-             head = a.Substring (0, non_number_length);
+             s = a.Substring (non_number_length);
+             f = a.Substring (0, non_number_length);
         }
 
         /// <summary>
-        /// After a successful trim the head is subHead, e.g. "-i" rather than "-i90-".
+        /// After a successful trim the head is ft, e.g. "-i" rather than "-i90-".
         /// </summary>
         public string parameter()
         {
               if (trimmed)
               {
-                  return subHead;
+                  return ft;
               }
-              return head;
+              return f;
         }
 
         public int number()
         {
-             return sequence_to_integer (digits);
+             return sequence_to_integer (s);
         }
 
         /// <summary>
@@ -177,7 +176,7 @@ namespace Atnd
               int sub_number = NOT_CONVERTED;
               if (trimmed)
               {
-                  sub_number = sequence_to_integer (subDigits);
+                  sub_number = sequence_to_integer (st);
               }
               return sub_number;
         }

@@ -82,10 +82,10 @@ namespace Hanzen {
         /// </summary>
         public int reading(string binaryName, bool whichTable) {
             bool           next          = false;
-            byte           leadByte      = 0x40;
+            byte           ku            = 0x40;
             int            k             = 0x40;
             int            status        = 0;
-            int            outLength     = 0;
+            int            hindmost      = 0;
             int            read_value    = 0;
             // previous starts as a kana byte so that a mark at the start still finds a table
             // entry.
@@ -108,59 +108,59 @@ namespace Hanzen {
                     // two-byte character; next copies its trail byte unchanged.
                     k = buffer[i];
                     if(next) {
-                        os[outLength]  = leadByte;
-                        os[outLength+1] = buffer[i];
-                        outLength += ZENKAKU_SIZE;
+                        os[hindmost]  = ku;
+                        os[hindmost+1] = buffer[i];
+                        hindmost += ZENKAKU_SIZE;
                         next = false;
                     } else if( 0x81 <= k && k <= 0xfc) {
                         if(KANA_KUTEN <= k && k < KANA_DAKUTEN) {
-                            os[outLength]   = kana.working(k, 0);
-                            os[outLength+1] = kana.working(k, 1);
-                            outLength += ZENKAKU_SIZE;
+                            os[hindmost]   = kana.working(k, 0);
+                            os[hindmost+1] = kana.working(k, 1);
+                            hindmost += ZENKAKU_SIZE;
                             previous = k;
                         } else {
                             if(KANA_DAKUTEN == k) {
                                 // Steps back over the last kana and merges the mark only if that
                                 // kana came from the half-width kana before the mark and can take
                                 // it; otherwise the mark is dropped and the output is restored.
-                                outLength -= ZENKAKU_SIZE;
-                                if(outLength >= 0 && seion(0, os[outLength], 
-                                            os[outLength + 1]) &&
-                                   os[outLength] == kana.working(previous, 0) &&
-                                   os[outLength + 1] == kana.working(previous, 1)) {
-                                    os[outLength] = 
+                                hindmost -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 && seion(0, os[hindmost], 
+                                            os[hindmost + 1]) &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1)) {
+                                    os[hindmost] = 
                                        kana.dakuten(previous, 0);
-                                    os[outLength + 1] = 
+                                    os[hindmost + 1] = 
                                        kana.dakuten(previous, 1);
-                                    outLength += ZENKAKU_SIZE;
+                                    hindmost += ZENKAKU_SIZE;
                                 } else {
-                                    outLength += ZENKAKU_SIZE;
+                                    hindmost += ZENKAKU_SIZE;
                                 }
                             } else if(KANA_HANDAKUTEN == k) {
-                                outLength -= ZENKAKU_SIZE;
-                                if(outLength >= 0 && seion(HA_HI_HU_HE_HO, os[outLength], 
-                                            os[outLength + 1]) &&
-                                   os[outLength] == kana.working(previous, 0) &&
-                                   os[outLength + 1] == kana.working(previous, 1)) {
-                                    os[outLength] = 
+                                hindmost -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 && seion(HA_HI_HU_HE_HO, os[hindmost], 
+                                            os[hindmost + 1]) &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1)) {
+                                    os[hindmost] = 
                                         kana.handakuten(previous, 0);
-                                    os[outLength + 1] = 
+                                    os[hindmost + 1] = 
                                         kana.handakuten(previous, 1);
-                                    outLength += ZENKAKU_SIZE;
+                                    hindmost += ZENKAKU_SIZE;
                                 } else {
-                                    outLength += ZENKAKU_SIZE;
+                                    hindmost += ZENKAKU_SIZE;
                                 }
                             } else {
-                                leadByte = buffer[i];
+                                ku = buffer[i];
                                 next = true;
                             }
                         }
                     } else {
                         // Other single bytes, such as ASCII, pass through unchanged.
-                        os[outLength++] = buffer[i];
+                        os[hindmost++] = buffer[i];
                     }
                 }
-                outstream.Write(os, 0, outLength);
+                outstream.Write(os, 0, hindmost);
                 instream.Close();
                 outstream.Close();
                 if(!renameBinaryFile(binaryName)) {

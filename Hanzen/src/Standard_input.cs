@@ -24,13 +24,13 @@ namespace Hanzen {
             bool     next         = false;
             byte[]   buffer;
             byte[]   os;
-            byte     leadByte      = 0x40;
+            byte     ku            = 0x40;
             Encoding sjis         = 
                   Encoding.GetEncoding(932);
             int      k             = 0x40;
             int      size;
             int      read_value;
-            int      outLength     = 0;
+            int      hindmost      = 0;
             int      status        = 0;
             int      previous      = 0xb6;
             Stream   stdout        = Console.OpenStandardOutput();
@@ -50,57 +50,57 @@ namespace Hanzen {
                 // Worst case every byte doubles, plus two bytes for the line end.
                 size          = read_value * 2 + NEW_LINE_SIZE;
                 os            = new byte[size];
-                outLength       = 0;
+                hindmost       = 0;
                 for(int i = 0; i < read_value; i++) {
                     k = buffer[i];
                     // A two-byte character split across lines takes the next line's first byte as
                     // its trail byte.
                     if(next) {
-                        os[outLength]  = leadByte;
-                        os[outLength+1] = buffer[i];
-                        outLength += ZENKAKU_SIZE;
+                        os[hindmost]  = ku;
+                        os[hindmost+1] = buffer[i];
+                        hindmost += ZENKAKU_SIZE;
                         next = false;
                     } else if( 0x81 <= k && k <= 0xfc) {
                         if(KANA_KUTEN <= k && k < KANA_DAKUTEN) {
-                            os[outLength]   = kana.working(k, 0);
-                            os[outLength+1] = kana.working(k, 1);
-                            outLength += ZENKAKU_SIZE;
+                            os[hindmost]   = kana.working(k, 0);
+                            os[hindmost+1] = kana.working(k, 1);
+                            hindmost += ZENKAKU_SIZE;
                             previous = k;
                         } else if(KANA_DAKUTEN == k) {
-                                outLength   -= ZENKAKU_SIZE;
-                                if(outLength >= 0 &&
-                                   os[outLength] == kana.working(previous, 0) &&
-                                   os[outLength + 1] == kana.working(previous, 1) &&
+                                hindmost   -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1) &&
                                    0 != kana.dakuten(previous, 0)) {
-                                os[outLength] = 
+                                os[hindmost] = 
                                    kana.dakuten(previous, 0);
-                                os[outLength + 1] = 
+                                os[hindmost + 1] = 
                                    kana.dakuten(previous, 1);
                                 }
-                                outLength += ZENKAKU_SIZE;
+                                hindmost += ZENKAKU_SIZE;
                         } else if(KANA_HANDAKUTEN == k) {
-                                outLength   -= ZENKAKU_SIZE;
-                                if(outLength >= 0 &&
-                                   os[outLength] == kana.working(previous, 0) &&
-                                   os[outLength + 1] == kana.working(previous, 1) &&
+                                hindmost   -= ZENKAKU_SIZE;
+                                if(hindmost >= 0 &&
+                                   os[hindmost] == kana.working(previous, 0) &&
+                                   os[hindmost + 1] == kana.working(previous, 1) &&
                                    0 != kana.handakuten(previous, 0)) {
-                                os[outLength] = 
+                                os[hindmost] = 
                                     kana.handakuten(previous, 0);
-                                os[outLength + 1] = 
+                                os[hindmost + 1] = 
                                     kana.handakuten(previous, 1);
                                 }
-                                outLength += ZENKAKU_SIZE;
+                                hindmost += ZENKAKU_SIZE;
                         } else {
-                                leadByte = buffer[i];
+                                ku = buffer[i];
                                 next = true;
                         }
                     } else {
-                        os[outLength++] = buffer[i];
+                        os[hindmost++] = buffer[i];
                     }
                 }
-                os[outLength++] = 0x0d;
-                os[outLength++] = 0x0a;
-                stdout.Write(os, 0, outLength);
+                os[hindmost++] = 0x0d;
+                os[hindmost++] = 0x0a;
+                stdout.Write(os, 0, hindmost);
             }
             return status;
         }

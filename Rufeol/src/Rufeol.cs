@@ -230,11 +230,11 @@ class Numbered
    int span;
    int trimmed_sequence_length;
 
-   string head;
-   string subHead;
-   string trimmedHead;
-   string digits;
-   string subDigits;
+   string f;
+   string ft;
+   string pt;
+   string s;
+   string st;
 
    /// <summary>
    /// Counts the digits at the start of full, stopping at the first non-digit.
@@ -302,10 +302,10 @@ class Numbered
    /// </summary>
    public bool trimmed_sequence()
        {
-       trimmed_sequence_length = head.Length - 1;
-       trimmedHead = head.Substring( 0, trimmed_sequence_length );
+       trimmed_sequence_length = f.Length - 1;
+       pt = f.Substring( 0, trimmed_sequence_length );
 
-       int k = trailingNumbers( trimmedHead );
+       int k = trailingNumbers( pt );
 
        if ( k == 0 )
           {
@@ -315,9 +315,9 @@ class Numbered
              }
           else
              {
-             subDigits = digits;
-             subHead = head;
-             digits  = final.ToString();
+             st = s;
+             ft = f;
+             s  = final.ToString();
              trimmed = true;
              }
           }
@@ -325,8 +325,8 @@ class Numbered
          {
          span = k;
          non_number_length = trimmed_sequence_length - span;
-         subDigits = trimmedHead.Substring( non_number_length );
-         subHead = trimmedHead.Substring( 0, non_number_length );
+         st = pt.Substring( non_number_length );
+         ft = pt.Substring( 0, non_number_length );
          trimmed = true;
          }
 
@@ -338,10 +338,10 @@ class Numbered
        a_length = a.Length;
        span     = trailingNumbers( a );
        non_number_length = a_length - span;
-       // digits holds the trailing digits and head everything before them. For "-u3", digits = "3"
-       // and head = "-u".
-       digits = a.Substring( non_number_length );
-       head = a.Substring( 0, non_number_length );
+       // s holds the trailing digits and f everything before them. For "-u3", s = "3" and f =
+       // "-u".
+       s = a.Substring( non_number_length );
+       f = a.Substring( 0, non_number_length );
        }
 
    public Numbered( string a, int final_1 )
@@ -350,18 +350,18 @@ class Numbered
        a_length  = a.Length;
        span      = trailingNumbers( a );
        non_number_length = a_length - span;
-       digits = a.Substring( non_number_length );
-       head = a.Substring( 0, non_number_length );
+       s = a.Substring( non_number_length );
+       f = a.Substring( 0, non_number_length );
        }
 
    public string parameter()
        {
-       return trimmed ? subHead : head;
+       return trimmed ? ft : f;
        }
 
    public int number()
        {
-       return sequence_to_integer( digits );
+       return sequence_to_integer( s );
        }
 
    public int subnumber()
@@ -370,7 +370,7 @@ class Numbered
 
        if ( trimmed )
          {
-         subnumber = sequence_to_integer( subDigits );
+         subnumber = sequence_to_integer( st );
          }
 
        return subnumber;

@@ -269,7 +269,7 @@ namespace Diyo {
                     }
                     normal     =   line.Substring( 0, 1 );
                     substitute =   line.Substring( 1, 1 );
-                    data[i]    =   new NormalSubstitute(normal,substitute,true);
+                    data[i]    =   new NormalSubstitute(normal,substitute,PLEASE_CHECK);
                     // setLimit is the index of the last pair stored, so the later loop runs to it
                     // inclusively; it stays -1 when the file holds no pair.
                     setLimit   =   i;
